@@ -1,0 +1,160 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+namespace CommunicatorApi
+{
+
+
+	/// <summary>
+	/// Every callback is empty by default, so a subclass overrides only the events it handles.
+	/// </summary>
+	public class BTBCApiObserverWrapper
+	{
+		public virtual void connectionStateChange(int connState)
+		{
+		}
+		public virtual void disconnectReason(int disConnReason)
+		{
+		}
+		public virtual void signedOut()
+		{
+		}
+		public virtual void sessionCapabilities(int caps)
+		{
+		}
+		public virtual void contactProperties(int contactId, Dictionary<string, string> props, int communicationCapabilities)
+		{
+		}
+		public virtual void contactPresence(int contactID, int prasenState)
+		{
+		}
+		public virtual void contactRemoved(int contactId)
+		{
+		}
+		public virtual void applicationSettings(Dictionary<string, string> props)
+		{
+		}
+	}
+	public unsafe partial class BTBCApi : IDisposable
+	{
+
+		/// <summary>
+		/// Static, so all BTBCApi instances share it, and every constructor resets it to null.
+		/// While it is null, isConnectedWithMessenger returns false.
+		/// </summary>
+		static BTBCObserver* m_pBTBCObserver;
+		private BTBCApiObserverWrapper m_BtbcApiObserverHandler;
+		private bool m_dispatchRequired;
+
+
+		public BTBCApi(BTBCApiObserverWrapper btbcApiObserverHandler)
+		{
+			// Must be set before initInternal, which reads it to decide whether to start logging.
+			m_dispatchRequired = true;
+			initInternal();
+			m_BtbcApiObserverHandler = btbcApiObserverHandler;
+		}
+
+		public BTBCApi()
+		{
+			m_dispatchRequired = false;
+			initInternal();
+		}
+
+		void initInternal()
+		{
+			// Only the parameterless constructor starts logging.
+			if (!m_dispatchRequired)
+				Module1.initLogging();
+			m_pBTBCObserver = null;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool isConnectedWithMessenger()
+		{
+			if (BTBCApi.m_pBTBCObserver != null)
+			{
+				return Module1.cyx(BTBCApi.m_pBTBCObserver);
+			}
+			return false;
+		}
+
+
+		public void RequestContacts()
+		{
+			Module1.cyz(BTBCApi.m_pBTBCObserver);
+		}
+
+		public void RequestGroups()
+		{
+			Module1.cza(BTBCApi.m_pBTBCObserver);
+		}
+
+		public void ShowClientWindow()
+		{
+			Module1.czb(BTBCApi.m_pBTBCObserver);
+		}
+
+		public void setPresence(PresenceState state, SByte* freeText)
+		{
+			var observer = BTBCApi.m_pBTBCObserver;
+		}
+		public void CommIM(string pContacts)
+		{
+			StartCommunication(CommunicationType.IM, pContacts);
+		}
+		public void CommSMS(string pContacts)
+		{
+			StartCommunication(CommunicationType.SMS, pContacts);
+		}
+		public void CommVideoCall(string pContacts)
+		{
+			StartCommunication(CommunicationType.VIDEOCALL, pContacts);
+		}
+		public void CommVoIPCall(string pContacts)
+		{
+			StartCommunication(CommunicationType.VOIP, pContacts);
+		}
+
+		public void CommMyRoom(string pContacts)
+		{
+			StartCommunication(CommunicationType.COMMUNICATION_MYROOM, pContacts);
+		}
+
+		public void CommXsiCall(string pContacts)
+		{
+			StartCommunication(CommunicationType.XSICALL, pContacts);
+		}
+
+		public void CommWebCollab_ID(string pContacts)
+		{
+
+			sbyte* pTrunk;
+
+			IntPtr vPtr;
+
+			// Converts the contacts to an ANSI copy in unmanaged memory. A null string gives a
+			// null pointer.
+			vPtr = Marshal.StringToHGlobalAnsi(pContacts);
+			pTrunk = (sbyte*)vPtr.ToPointer();
+			Module1.czj(BTBCApi.m_pBTBCObserver, CommunicationType.COMMUNICATION_WEBCOLLAB_ID, pTrunk);
+		}
+
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			// Only an explicit Dispose call runs ehx. A call with false does nothing.
+			if (A_0)
+			{
+				this.ehx();
+				return;
+			}
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
