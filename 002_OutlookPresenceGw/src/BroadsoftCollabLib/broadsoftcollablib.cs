@@ -113,7 +113,10 @@ namespace BroadsoftCollabLib
         ucContactCanCaptureVideo = 32,
         ucContactCanRenderVideo = 64,
         ucContactCanCaptureAppShare = 128,
-        ucContactCanRenderAppShare = 256
+        ucContactCanRenderAppShare = 256,
+        ucCapsInstantMessage = 512,
+        ucCapsVideo = 1024,
+        ucCapsPcToPcAudio = 2048
     }
 
     [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactEndpointType")]
@@ -325,4 +328,427 @@ namespace BroadsoftCollabLib
         [DispId(0x60020006), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void CancelOperation();
     }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.OIInterface")]
+    public enum OIInterface
+    {
+        oiInterfaceILyncClient = 1,
+        oiInterfaceIAutomation = 2
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.OIFeature")]
+    public enum OIFeature
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.LyncClientCapabilityTypes")]
+    public enum LyncClientCapabilityTypes
+    {
+        ucLyncClientCapabilityInstantMessaging = 1,
+        ucLyncClientCapabilityRealTimeMediaAudio = 4,
+        ucLyncClientCapabilityRealTimeMediaVideo = 8
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ModalityTypes")]
+    public enum ModalityTypes
+    {
+        ucModalityInstantMessage = 1,
+        ucModalityAudioVideo = 2
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.PresenceCapabilityType")]
+    public enum PresenceCapabilityType
+    {
+        ucPresenceCapabilityAudio = 1,
+        ucPresenceCapabilityInstantMessaging = 2,
+        ucPresenceCapabilityVideo = 3
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchProviders")]
+    public enum SearchProviders
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchFields")]
+    public enum SearchFields
+    {
+        ucSearchAlias = 1
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchOptions")]
+    public enum SearchOptions
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchProviderStatusType")]
+    public enum SearchProviderStatusType
+    {
+        ucProviderStatusCredentialsNotEntered = 1
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SettingItemTypeInternal")]
+    public enum SettingItemTypeInternal
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.PublishableContactInformationType")]
+    public enum PublishableContactInformationType
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SupportedFeatures")]
+    public enum SupportedFeatures
+    {
+    }
+
+    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.AccessPermission")]
+    public enum AccessPermission
+    {
+    }
+
+    /// <summary>
+    /// Types that the gateway only passes through as a parameter or a result; it never calls them.
+    /// </summary>
+    public interface ConferenceScheduler { }
+    public interface SignInConfiguration { }
+    public interface DeviceManager { }
+    public interface DelegatorClient { }
+    public interface Utilities { }
+    public interface ApplicationRegistration { }
+    public interface CredentialRequestedEventData { }
+    public interface DelegatorClientCollectionEventData { }
+    public interface LyncClientNotificationReceivedEventData { }
+    public interface SignInDelayedEventData { }
+    public interface Conversation { }
+    public interface ConversationWindow { }
+    public interface ConversationCollection { }
+    public interface PreviousConversationsManagerDictionary { }
+    public interface VoiceMailsManager { }
+    public interface DistributionGroup { }
+    public interface CustomAvailabilityState { }
+
+    public interface AsynchronousOperation : IAsynchronousOperation { }
+
+    public interface IUCOfficeIntegration
+    {
+        string GetAuthenticationInfo(string _version);
+        object GetInterface(string _version, OIInterface _interface);
+        OIFeature GetSupportedFeatures(string _version);
+    }
+
+    public delegate void _IUCOfficeIntegrationEvents_OnShuttingDownEventHandler();
+
+    /// <summary>
+    /// Source interface that Outlook's sink implements; the gateway raises it through the event below.
+    /// </summary>
+    public interface _IUCOfficeIntegrationEvents
+    {
+        void OnShuttingDown();
+    }
+
+    public interface _IUCOfficeIntegrationEvents_Event
+    {
+        event _IUCOfficeIntegrationEvents_OnShuttingDownEventHandler OnShuttingDown;
+    }
+
+    public interface UCOfficeIntegration : IUCOfficeIntegration, _IUCOfficeIntegrationEvents_Event { }
+
+    public interface IAutomation
+    {
+        ConversationWindow GetConversationWindow(Conversation _conversation);
+        ConversationWindow JoinConference(string _conferenceUrl);
+        AsynchronousOperation JoinConferenceEx(string _conferenceUrl, long _parentHWND, object _callback, object _state);
+        void LaunchAddContactWizard(string _contactEmail);
+        ConversationWindow StartConversation(AutomationModalities _conversationModes, string[] _participantUris, AutomationModalitySettings[] _contextTypes, object[] _contextDatas);
+        AsynchronousOperation StartConversationEx(AutomationModalities _conversationModes, string[] _participantUris, AutomationModalitySettings[] _contextTypes, object[] _contextDatas, object _callback, object _state);
+    }
+
+    public interface IClientStateChangedEventData
+    {
+        ClientState NewState { get; }
+        ClientState OldState { get; }
+        int StatusCode { get; }
+    }
+
+    public interface ClientStateChangedEventData : IClientStateChangedEventData { }
+
+    public interface IPreferredCapabilitiesChangedEventData
+    {
+        LyncClientCapabilityTypes PreferredCapabilities { get; }
+    }
+
+    public interface PreferredCapabilitiesChangedEventData : IPreferredCapabilitiesChangedEventData { }
+
+    public interface Client { }
+
+    public delegate void _ILyncClientEvents_OnCapabilitiesChangedEventHandler(LyncClient _eventSource, PreferredCapabilitiesChangedEventData _eventData);
+    public delegate void _ILyncClientEvents_OnCredentialRequestedEventHandler(LyncClient _eventSource, CredentialRequestedEventData _eventData);
+    public delegate void _ILyncClientEvents_OnDelegatorClientAddedEventHandler(LyncClient _eventSource, DelegatorClientCollectionEventData _eventData);
+    public delegate void _ILyncClientEvents_OnDelegatorClientRemovedEventHandler(LyncClient _eventSource, DelegatorClientCollectionEventData _eventData);
+    public delegate void _ILyncClientEvents_OnNotificationReceivedEventHandler(LyncClient _eventSource, LyncClientNotificationReceivedEventData _eventData);
+    public delegate void _ILyncClientEvents_OnSignInDelayedEventHandler(LyncClient _eventSource, SignInDelayedEventData _eventData);
+    public delegate void _ILyncClientEvents_OnStateChangedEventHandler(Client _eventSource, ClientStateChangedEventData _eventData);
+
+    /// <summary>
+    /// Source interface that Outlook's sink implements; the gateway raises it through the events below.
+    /// </summary>
+    public interface _ILyncClientEvents
+    {
+        void OnCapabilitiesChanged(LyncClient _eventSource, PreferredCapabilitiesChangedEventData _eventData);
+        void OnCredentialRequested(LyncClient _eventSource, CredentialRequestedEventData _eventData);
+        void OnDelegatorClientAdded(LyncClient _eventSource, DelegatorClientCollectionEventData _eventData);
+        void OnDelegatorClientRemoved(LyncClient _eventSource, DelegatorClientCollectionEventData _eventData);
+        void OnNotificationReceived(LyncClient _eventSource, LyncClientNotificationReceivedEventData _eventData);
+        void OnSignInDelayed(LyncClient _eventSource, SignInDelayedEventData _eventData);
+        void OnStateChanged(Client _eventSource, ClientStateChangedEventData _eventData);
+    }
+
+    public interface _ILyncClientEvents_Event
+    {
+        event _ILyncClientEvents_OnCapabilitiesChangedEventHandler OnCapabilitiesChanged;
+        event _ILyncClientEvents_OnCredentialRequestedEventHandler OnCredentialRequested;
+        event _ILyncClientEvents_OnDelegatorClientAddedEventHandler OnDelegatorClientAdded;
+        event _ILyncClientEvents_OnDelegatorClientRemovedEventHandler OnDelegatorClientRemoved;
+        event _ILyncClientEvents_OnNotificationReceivedEventHandler OnNotificationReceived;
+        event _ILyncClientEvents_OnSignInDelayedEventHandler OnSignInDelayed;
+        event _ILyncClientEvents_OnStateChangedEventHandler OnStateChanged;
+    }
+
+    public interface LyncClient : Client, _ILyncClientEvents_Event
+    {
+        ContactManager ContactManager { get; }
+        ConversationManager ConversationManager { get; }
+        Self Self { get; }
+        string Uri { get; }
+        ClientType Type { get; }
+        ClientState State { get; }
+        ConferenceScheduler ConferenceScheduler { get; }
+        SignInConfiguration SignInConfiguration { get; }
+        LyncClientCapabilityTypes Capabilities { get; set; }
+        DeviceManager DeviceManager { get; }
+        DelegatorClient[] DelegatorClients { get; }
+        Utilities Utilities { get; }
+        bool InSuppressedMode { get; }
+        AsynchronousOperation SignIn(string _userUri, string _domainAndUser, string _password, object _IMClientCallback, object _state);
+        AsynchronousOperation SignOut(object _IMClientCallback, object _state);
+        ApplicationRegistration CreateApplicationRegistration(string _appGuid, string _appName);
+        AsynchronousOperation Initialize(string _appName, string _serverAddress, string _serverTransport, string _userAgent, string _sipUserDomain, SupportedFeatures _features, object _IMClientCallback, object _state);
+        AsynchronousOperation Shutdown(object _IMClientCallback, object _state);
+    }
+
+    public interface IContactEndpoint
+    {
+        string DisplayName { get; }
+        ContactEndpointType Type { get; }
+        string Uri { get; }
+        bool CanStart(ModalityTypes _modalityTypes);
+    }
+
+    public interface ContactEndpoint : IContactEndpoint { }
+
+    public interface IPhone
+    {
+        ContactEndpoint Endpoint { get; set; }
+        bool Published { get; set; }
+    }
+
+    public interface Phone : IPhone { }
+
+    public interface IPresenceCapability
+    {
+        int Availability { get; set; }
+        bool CanCapture { get; set; }
+        bool CanRender { get; set; }
+        PresenceCapabilityType Type { get; set; }
+    }
+
+    public interface PresenceCapability : IPresenceCapability { }
+
+    public interface IContactInformationDictionary
+    {
+        object this[ContactInformationType _key] { get; set; }
+        int Count { get; }
+        ContactInformationType[] Keys { get; }
+        object[] Values { get; }
+        bool ContainsKey(ContactInformationType _key);
+        ContactInformationType GetKeyAt(int _index);
+        object GetValueAt(int _index);
+        bool TryGetValue(ContactInformationType _key, out object _value);
+    }
+
+    public interface ContactInformationDictionary : IContactInformationDictionary { }
+
+    public interface IContactSettingDictionary
+    {
+        object this[ContactSetting _key] { get; set; }
+        int Count { get; }
+        ContactSetting[] Keys { get; }
+        object[] Values { get; }
+        bool ContainsKey(ContactSetting _key);
+        ContactSetting GetKeyAt(int _index);
+        object GetValueAt(int _index);
+        bool TryGetValue(ContactSetting _key, out object _value);
+    }
+
+    public interface ContactSettingDictionary : IContactSettingDictionary { }
+
+    public interface IContactInformationChangedEventData
+    {
+        ContactInformationType[] ChangedContactInformation { get; set; }
+    }
+
+    public interface ContactInformationChangedEventData : IContactInformationChangedEventData { }
+
+    public interface IContact
+    {
+        string Uri { get; }
+        ContactManager ContactManager { get; }
+        ContactSettingDictionary Settings { get; }
+        object GetContactInformation(ContactInformationType _contactInformationType);
+        ContactInformationDictionary BatchGetContactInformation(ContactInformationType[] _contactInformationTypes);
+        bool CanStart(ModalityTypes _modalityTypes);
+    }
+
+    public delegate void _IContactEvents_OnContactInformationChangedEventHandler(Contact _eventSource, ContactInformationChangedEventData _eventData);
+
+    public interface _IContactEvents_Event
+    {
+        event _IContactEvents_OnContactInformationChangedEventHandler OnContactInformationChanged;
+    }
+
+    public interface Contact : IContact, _IContactEvents_Event { }
+
+    public interface ContactSubscription
+    {
+        Contact[] Contacts { get; }
+        ContactInformationType[] LastSubscribedContactInformation { get; }
+        ContactSubscriptionRefreshRate LastSubscribedRefreshRate { get; set; }
+        void AddContact(Contact _contact);
+        void AddContactByUri(string _contactUri);
+        void AddContacts(Contact[] _contacts);
+        void RemoveContact(Contact _contact);
+        void Subscribe(ContactSubscriptionRefreshRate _subscriptionFreshness, ContactInformationType[] _contactInformationTypes);
+        void Unsubscribe();
+    }
+
+    public interface Group
+    {
+        int Count { get; }
+    }
+
+    public interface IGroupCollection
+    {
+        int Count { get; }
+        Group this[int _index] { get; set; }
+        GroupCollection GetGroupsByType(GroupType _groupType);
+        int IndexOf(Group _group);
+        bool TryGetGroup(string _groupName, out Group _value);
+    }
+
+    public interface GroupCollection : IGroupCollection { }
+
+    /// <summary>
+    /// Outlook's callback for the contact manager's asynchronous calls.
+    /// </summary>
+    public interface _IContactsAndGroupsCallback
+    {
+        void OnLookup(ContactManager _source, Contact _contact, AsynchronousOperation _asyncOperation);
+    }
+
+    public interface IContactManager
+    {
+        GroupCollection Groups { get; }
+        AsynchronousOperation AddCustomGroup(string _customGroupName, object _contactsAndGroupsCallback, object _state);
+        AsynchronousOperation AddDistributionGroup(DistributionGroup _distributionGroup, object _contactsAndGroupsCallback, object _state);
+        ContactSubscription CreateSubscription();
+        Contact GetContactByTel(string _telUri);
+        Contact GetContactByUri(string _contactUri);
+        string GetExpertSearchQueryString(string _searchString);
+        SearchFields GetSearchFields();
+        string GetSearchProviderID(SearchProviders _provider);
+        SearchProviderStatusType GetSearchProviderStatus(SearchProviders _provider);
+        Contact GetSelfContact();
+        AsynchronousOperation Lookup(string _lookupString, object _contactsAndGroupsCallback, object _state);
+        AsynchronousOperation RemoveContactFromAllGroups(Contact _contact, object _contactsAndGroupsCallback, object _state);
+        AsynchronousOperation RemoveGroup(Group _group, object _contactsAndGroupsCallback, object _state);
+        void ResumeSubscriptions();
+        AsynchronousOperation Search(string _searchString, SearchProviders _providers, SearchFields _searchFields, SearchOptions _searchOptions, uint _maxResults, object _contactsAndGroupsCallback, object _state);
+        void SuspendSubscriptions();
+    }
+
+    public delegate void _IContactManagerEvents_OnGroupAddedEventHandler(ContactManager _eventSource, object _eventData);
+    public delegate void _IContactManagerEvents_OnGroupRemovedEventHandler(ContactManager _eventSource, object _eventData);
+    public delegate void _IContactManagerEvents_OnSearchProviderStateChangedEventHandler(ContactManager _eventSource, object _eventData);
+
+    /// <summary>
+    /// Source interface that Outlook's sink implements; the gateway raises it through the events below.
+    /// </summary>
+    public interface _IContactManagerEvents
+    {
+        void OnGroupAdded(ContactManager _eventSource, object _eventData);
+        void OnGroupRemoved(ContactManager _eventSource, object _eventData);
+        void OnSearchProviderStateChanged(ContactManager _eventSource, object _eventData);
+    }
+
+    public interface _IContactManagerEvents_Event
+    {
+        event _IContactManagerEvents_OnGroupAddedEventHandler OnGroupAdded;
+        event _IContactManagerEvents_OnGroupRemovedEventHandler OnGroupRemoved;
+        event _IContactManagerEvents_OnSearchProviderStateChangedEventHandler OnSearchProviderStateChanged;
+    }
+
+    public interface ContactManager : IContactManager, _IContactManagerEvents_Event { }
+
+    public interface IConversationManager
+    {
+        ConversationCollection Conversations { get; }
+        PreviousConversationsManagerDictionary PreviousConversationsManagers { get; }
+        ConversationSummarizerStates SummarizerStates { get; }
+        VoiceMailsManager VoiceMailsManager { get; }
+        Conversation AddConversation();
+        Conversation JoinConference(string _conferenceUrl);
+    }
+
+    public delegate void _IConversationManagerEvents_OnConversationAddedEventHandler(ConversationManager _eventSource, object _eventData);
+    public delegate void _IConversationManagerEvents_OnConversationRemovedEventHandler(ConversationManager _eventSource, object _eventData);
+    public delegate void _IConversationManagerEvents_OnSummarizerStatesChangedEventHandler(ConversationManager _eventSource, object _eventData);
+
+    public interface _IConversationManagerEvents_Event
+    {
+        event _IConversationManagerEvents_OnConversationAddedEventHandler OnConversationAdded;
+        event _IConversationManagerEvents_OnConversationRemovedEventHandler OnConversationRemoved;
+        event _IConversationManagerEvents_OnSummarizerStatesChangedEventHandler OnSummarizerStatesChanged;
+    }
+
+    public interface ConversationManager : IConversationManager, _IConversationManagerEvents_Event { }
+
+    public interface ISelf
+    {
+        Contact Contact { get; }
+        bool IsInResiliencyMode { get; }
+        AccessPermission[] Permissions { get; }
+        Phone[] Phones { get; }
+        bool PhotoDisplayed { get; }
+        ContactEndpoint TestCallEndpoint { get; }
+        bool CanSetPhone(ContactEndpointType _phoneType);
+        Phone CreatePhone(ContactEndpointType _phoneType, string _phoneUri, bool _toBePublished);
+        Phone GetPhone(ContactEndpointType _phoneType);
+        CustomAvailabilityState[] GetPublishableCustomAvailabilityStates(int _localeId);
+        object GetSettingInternal(SettingItemTypeInternal _settingItem);
+        AsynchronousOperation PublishContactInformation(PublishableContactInformationType[] _publishablePresenceItemTypes, object[] _publishablePresenceItemValues, object _selfCallback, object _state);
+        AsynchronousOperation RemovePhone(ContactEndpointType _phoneType, object _selfCallback, object _state);
+        AsynchronousOperation SetPhone(ContactEndpointType _phoneType, string _phoneUri, bool _toBePublished, object _selfCallback, object _state);
+        AsynchronousOperation SetPhones(Phone[] _phones, object _selfCallback, object _state);
+    }
+
+    public delegate void _ISelfEvents_OnPhonesChangedEventHandler(Self _eventSource, object _eventData);
+    public delegate void _ISelfEvents_OnResiliencyModeChangedEventHandler(Self _eventSource, object _eventData);
+
+    public interface _ISelfEvents_Event
+    {
+        event _ISelfEvents_OnPhonesChangedEventHandler OnPhonesChanged;
+        event _ISelfEvents_OnResiliencyModeChangedEventHandler OnResiliencyModeChanged;
+    }
+
+    public interface Self : ISelf, _ISelfEvents_Event { }
 }
