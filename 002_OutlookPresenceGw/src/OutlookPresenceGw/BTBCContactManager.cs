@@ -115,6 +115,10 @@ namespace OutlookPresenceGw
                 return m_ContactCollection[_contactID];
             return null;
         }
+        public int getContactCount()
+        {
+            return m_ContactCollection.Count;
+        }
         /// <summary>
         /// Always returns null; telephone lookups are not matched to contacts.
         /// </summary>

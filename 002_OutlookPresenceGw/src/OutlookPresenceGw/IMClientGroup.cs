@@ -64,6 +64,25 @@ namespace OutlookPresenceGw
     }
 
     /// <summary>
+    /// The one custom group: every contact that the contact manager holds.
+    /// </summary>
+    [ComVisible(true)]
+    public class IMClientGroup : BroadsoftCollabLib.Group
+    {
+        private BTBCContactManager m_contactManager;
+
+        public IMClientGroup(BTBCContactManager _contactManager)
+        {
+            m_contactManager = _contactManager;
+        }
+
+        public int Count
+        {
+            get { return m_contactManager.getContactCount(); }
+        }
+    }
+
+    /// <summary>
     /// Exposes a single group built from the contact manager and registered as a custom group.
     /// </summary>
     [ComVisible(true)]
