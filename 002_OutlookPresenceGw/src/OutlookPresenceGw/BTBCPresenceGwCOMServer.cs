@@ -71,8 +71,8 @@ namespace OutlookPresenceGw
         private void PreMessageLoop()
         {            
             Guid simpleObjGuid = new Guid(BTBCPresenceGwInterface.ClassId);
-            int nRet = COMNative.CoRegisterClassObject(
-                ref simpleObjGuid,
+            int nRet = Win32.CoRegisterClassObject(
+                simpleObjGuid,
                 new CSSimpleObjectClassFactory(),
                 CLSCTX.LOCAL_SERVER,
                 REGCLS.MULTIPLEUSE|REGCLS.SUSPENDED,
@@ -81,18 +81,18 @@ namespace OutlookPresenceGw
             if (0 != nRet)
                 throw new System.ApplicationException("CoRegisterClassObject failed w/err 0x" + nRet.ToString("X"));
 
-            nRet = COMNative.CoResumeClassObjects();
+            nRet = Win32.CoResumeClassObjects();
 
             if (0 != nRet)
             {
                 if (0 != _cookieSimpleObj)
-                    COMNative.CoRevokeClassObject(_cookieSimpleObj);
+                    Win32.CoRevokeClassObject(_cookieSimpleObj);
 
                 throw new System.ApplicationException("CoResumeClassObjects failed w/err 0x" + nRet.ToString("X"));
             }
 
             // Saved so Unlock can post WM_QUIT to this thread's message loop.
-            _nMainThreadID = NativeMethod.GetCurrentThreadId();
+            _nMainThreadID = Win32.GetCurrentThreadId();
             
             // reset the lock count
             _nLockCnt = 0;
@@ -104,16 +104,16 @@ namespace OutlookPresenceGw
         {
             MSG msg;
             // Runs until WM_QUIT arrives, which makes GetMessage return false.
-            while (NativeMethod.GetMessage(out msg, IntPtr.Zero, 0, 0))
+            while (Win32.GetMessage(out msg, IntPtr.Zero, 0, 0) != 0)
             {
-                NativeMethod.TranslateMessage(ref msg);
-                NativeMethod.DispatchMessage(ref msg);
+                Win32.TranslateMessage(ref msg);
+                Win32.DispatchMessage(ref msg);
             }
         }
         private void PostMessageLoop()
         {
             if (0 != _cookieSimpleObj)
-                COMNative.CoRevokeClassObject(_cookieSimpleObj);
+                Win32.CoRevokeClassObject(_cookieSimpleObj);
 
             if (_gcTimer != null)
                 _gcTimer.Dispose();
@@ -171,7 +171,7 @@ namespace OutlookPresenceGw
 
             if (0 == i)
             {
-                NativeMethod.PostThreadMessage(_nMainThreadID, NativeMethod.WM_QUIT, UIntPtr.Zero, IntPtr.Zero);
+                Win32.PostThreadMessage(_nMainThreadID, Win32.WM_QUIT, UIntPtr.Zero, IntPtr.Zero);
             }
 
             return i;

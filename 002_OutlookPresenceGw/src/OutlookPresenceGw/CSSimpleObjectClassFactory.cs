@@ -20,7 +20,7 @@ namespace OutlookPresenceGw
             // Aggregation is refused, as the returned object cannot delegate to an outer unknown.
             if (IntPtr.Zero != pUnkOuter)
             {
-                Marshal.ThrowExceptionForHR(COMNative.CLASS_E_NOAGGREGATION);
+                Marshal.ThrowExceptionForHR(Win32.CLASS_E_NOAGGREGATION);
             }
 
             // Accepts the class id, IDispatch and IUnknown; any other interface id fails with
@@ -33,10 +33,10 @@ namespace OutlookPresenceGw
             }
             else
             {
-                Marshal.ThrowExceptionForHR(COMNative.E_NOINTERFACE);
+                Marshal.ThrowExceptionForHR(Win32.E_NOINTERFACE);
             }
 
-            return COMNative.S_OK;
+            return Win32.S_OK;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace OutlookPresenceGw
         /// </summary>
         public int LockServer(bool fLock)
         {
-            return COMNative.S_OK;
+            return Win32.S_OK;
         }
     }
 }
