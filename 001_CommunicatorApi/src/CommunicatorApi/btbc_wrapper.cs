@@ -4,6 +4,20 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 namespace CommunicatorApi
 {
+	public enum CommunicationType
+	{
+		IM,
+		SMS,
+		VIDEOCALL,
+		VOIP,
+		COMMUNICATION_MYROOM,
+		XSICALL,
+		COMMUNICATION_WEBCOLLAB_ID
+	}
+
+	public enum PresenceState
+	{
+	}
 
 
 	/// <summary>
@@ -70,6 +84,24 @@ namespace CommunicatorApi
 			m_pBTBCObserver = null;
 		}
 
+		/// <summary>
+		/// Connects the observer for the handler this BTBCApi was constructed with; from then on
+		/// the communicator's events reach that handler.
+		/// </summary>
+		public void Init()
+		{
+			m_pBTBCObserver = Module1.BTBCObserverConnect(m_BtbcApiObserverHandler);
+		}
+
+		void ehx()
+		{
+			if (m_pBTBCObserver != null)
+			{
+				Module1.BTBCObserverRelease(m_pBTBCObserver);
+				m_pBTBCObserver = null;
+			}
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool isConnectedWithMessenger()
 		{
@@ -98,7 +130,7 @@ namespace CommunicatorApi
 
 		public void setPresence(PresenceState state, SByte* freeText)
 		{
-			var observer = BTBCApi.m_pBTBCObserver;
+			Module1.BTBCObserverSetPresence(BTBCApi.m_pBTBCObserver, state, freeText);
 		}
 		public void CommIM(string pContacts)
 		{
@@ -129,6 +161,11 @@ namespace CommunicatorApi
 
 		public void CommWebCollab_ID(string pContacts)
 		{
+			StartCommunication(CommunicationType.COMMUNICATION_WEBCOLLAB_ID, pContacts);
+		}
+
+		void StartCommunication(CommunicationType type, string pContacts)
+		{
 
 			sbyte* pTrunk;
 
@@ -138,7 +175,7 @@ namespace CommunicatorApi
 			// null pointer.
 			vPtr = Marshal.StringToHGlobalAnsi(pContacts);
 			pTrunk = (sbyte*)vPtr.ToPointer();
-			Module1.czj(BTBCApi.m_pBTBCObserver, CommunicationType.COMMUNICATION_WEBCOLLAB_ID, pTrunk);
+			Module1.czj(BTBCApi.m_pBTBCObserver, type, pTrunk);
 		}
 
 

@@ -16,13 +16,13 @@ namespace DUMMY_BTBC_CLIENT
         /// Static, so every instance shares the last observer passed in, and the listener thread
         /// reads it.
         /// </summary>
-        private static OutlookPresenceGw.BTBCApiObserverConnector m_dummyObserver;
+        private static CommunicatorApi.BTBCApiObserverWrapper m_dummyObserver;
         /// <summary>
         /// Set when the listener starts, so a second StartBTBCClient call returns without binding
         /// the port again.
         /// </summary>
         private static bool m_serverRuning = false;
-        public DummyBTBCApi(OutlookPresenceGw.BTBCApiObserverConnector tmp)
+        public DummyBTBCApi(CommunicatorApi.BTBCApiObserverWrapper tmp)
         {
             m_dummyObserver = tmp;
         }

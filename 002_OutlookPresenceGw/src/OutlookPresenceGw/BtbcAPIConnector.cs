@@ -35,7 +35,7 @@ namespace OutlookPresenceGw
         }
         public bool communicatorRunningStatus()
         {
-            return m_BTBCApi.communicatorRunningStatus();
+            return m_BTBCApi.isConnectedWithMessenger();
         }
     }
 }
