@@ -7,7 +7,6 @@ namespace BroadsoftCollabLib
     /// <summary>
     /// Modalities are bit flags; for example audio plus video is 2 | 4 = 6. None is 0.
     /// </summary>
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.AutomationModalities")]
     public enum AutomationModalities
     {
         uiaConversationModeInstantMessage = 1,
@@ -18,7 +17,6 @@ namespace BroadsoftCollabLib
         uiaConversationModeNone = 0
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.AutomationModalitySettings")]
     public enum AutomationModalitySettings
     {
         uiaConversationContextSubject = 1,
@@ -47,7 +45,6 @@ namespace BroadsoftCollabLib
         uiaConversationContextMax = 21
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ClientState")]
     public enum ClientState
     {
         ucClientStateUninitialized = 0,
@@ -59,7 +56,6 @@ namespace BroadsoftCollabLib
         ucClientStateInitializing = 6
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ClientType")]
     public enum ClientType
     {
         ucClientTypeUC = 1,
@@ -68,7 +64,6 @@ namespace BroadsoftCollabLib
         ucClientTypeAnonymous = 4
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactAvailability")]
     public enum ContactAvailability
     {
         /// <summary>
@@ -86,7 +81,6 @@ namespace BroadsoftCollabLib
         ucAvailabilityOffline = 18500
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactCalendarState")]
     public enum ContactCalendarState
     {
         ucCalendarStateAvailable = 0,
@@ -102,7 +96,6 @@ namespace BroadsoftCollabLib
     /// <summary>
     /// Each capability is its own bit; capture and render of audio together are 8 | 16 = 24.
     /// </summary>
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactCapabilities")]
     public enum ContactCapabilities
     {
         ucContactCanShowPresence = 1,
@@ -119,7 +112,6 @@ namespace BroadsoftCollabLib
         ucCapsPcToPcAudio = 2048
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactEndpointType")]
     public enum ContactEndpointType
     {
         ucContactEndpointTypeWorkPhone = 0,
@@ -134,7 +126,6 @@ namespace BroadsoftCollabLib
         ucContactEndpointTypeMax = 6
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactInformationType")]
     public enum ContactInformationType
     {
         ucPresenceAvailability = 0,
@@ -201,7 +192,6 @@ namespace BroadsoftCollabLib
         ucContactInformationTypeMax = 57
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactSetting")]
     public enum ContactSetting
     {
         /// <summary>
@@ -215,7 +205,6 @@ namespace BroadsoftCollabLib
         ucContactDefaultContactEndpoint = 1073741828
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactSubscriptionRefreshRate")]
     public enum ContactSubscriptionRefreshRate
     {
         ucSubscriptionFreshnessNone = 0,
@@ -223,7 +212,6 @@ namespace BroadsoftCollabLib
         ucSubscriptionFreshnessHigh = 2
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ContactType")]
     public enum ContactType
     {
         ucContactPresentityUnknown = 0,
@@ -233,7 +221,6 @@ namespace BroadsoftCollabLib
         ucContactPresentityAutomatedBot = 4
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ConversationSummarizerStates")]
     public enum ConversationSummarizerStates
     {
         ucConversationSummarizerNoSummarizedState = 0,
@@ -276,7 +263,6 @@ namespace BroadsoftCollabLib
         ucConversationSummarizerAllStates = -1
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.DefaultNoteType")]
     public enum DefaultNoteType
     {
         ucNoteTypeUnknown = 0,
@@ -284,7 +270,6 @@ namespace BroadsoftCollabLib
         ucNoteTypeOutOfOffice = 2
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.GroupAction")]
     public enum GroupAction
     {
         ucGroupAddContact = 1,
@@ -293,7 +278,6 @@ namespace BroadsoftCollabLib
         ucGroupRenameGroup = 4
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.GroupType")]
     public enum GroupType
     {
         ucCustomGroup = 1,
@@ -309,7 +293,7 @@ namespace BroadsoftCollabLib
     /// Late-bound interface; DispIds and member order must stay as declared, since callers bind by
     /// them.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("F7EE956B-A713-48D3-AFEF-0A28F37740B3")]
+    [ComImport, Guid("F7EE956B-A713-48D3-AFEF-0A28F37740B3")]
     public interface IAsynchronousOperation
     {
         [DispId(0x60020000)]
@@ -329,19 +313,16 @@ namespace BroadsoftCollabLib
         void CancelOperation();
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.OIInterface")]
     public enum OIInterface
     {
         oiInterfaceILyncClient = 1,
         oiInterfaceIAutomation = 2
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.OIFeature")]
     public enum OIFeature
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.LyncClientCapabilityTypes")]
     public enum LyncClientCapabilityTypes
     {
         ucLyncClientCapabilityInstantMessaging = 1,
@@ -349,14 +330,12 @@ namespace BroadsoftCollabLib
         ucLyncClientCapabilityRealTimeMediaVideo = 8
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.ModalityTypes")]
     public enum ModalityTypes
     {
         ucModalityInstantMessage = 1,
         ucModalityAudioVideo = 2
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.PresenceCapabilityType")]
     public enum PresenceCapabilityType
     {
         ucPresenceCapabilityAudio = 1,
@@ -364,44 +343,36 @@ namespace BroadsoftCollabLib
         ucPresenceCapabilityVideo = 3
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchProviders")]
     public enum SearchProviders
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchFields")]
     public enum SearchFields
     {
         ucSearchAlias = 1
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchOptions")]
     public enum SearchOptions
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SearchProviderStatusType")]
     public enum SearchProviderStatusType
     {
         ucProviderStatusCredentialsNotEntered = 1
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SettingItemTypeInternal")]
     public enum SettingItemTypeInternal
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.PublishableContactInformationType")]
     public enum PublishableContactInformationType
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.SupportedFeatures")]
     public enum SupportedFeatures
     {
     }
 
-    [TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "BroadsoftCollabLib.AccessPermission")]
     public enum AccessPermission
     {
     }
