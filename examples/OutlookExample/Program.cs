@@ -110,11 +110,11 @@ namespace OutlookExample
                 Console.WriteLine("no contact found for " + address);
                 return;
             }
+            if (watched.Add(contact.Uri))
+                contact.OnContactInformationChanged += (source, data) => { Console.WriteLine("changed: " + source.Uri); Print(source); };
             Print(contact);
             Console.WriteLine("  can start IM: " + contact.CanStart(ModalityTypes.ucModalityInstantMessage)
                 + ", audio-video: " + contact.CanStart(ModalityTypes.ucModalityAudioVideo));
-            if (watched.Add(contact.Uri))
-                contact.OnContactInformationChanged += (source, data) => { Console.WriteLine("changed: " + source.Uri); Print(source); };
         }
 
         static void Print(Contact contact)

@@ -134,6 +134,9 @@ namespace DUMMY_BTBC_CLIENT
                                 int presence = int.Parse(dictionary["PresenceState"]);
                                 m_dummyObserver.contactPresence(id, presence);
                                 break;
+                            case "contactRemoved":
+                                m_dummyObserver.contactRemoved(int.Parse(dictionary["contactID"]));
+                                break;
                             case "signedOut":
                                 m_dummyObserver.signedOut();
                                 break;
