@@ -160,11 +160,8 @@ namespace OutlookPresenceGw.Tests
 
         public DialWindow()
         {
-            LOG.gCurrentDebugLevel = LOG.BTBCOLLogLevel.BTBCOL_NOLOG;
+            InProcess.Start();
             EnsureOutlookKey();
-            // The connector getIMCLient would make, without Init, so no dummy feed is started.
-            typeof(BTBCIMClient).GetField("m_BTBCApi", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, new BtbcAPIConnector(new CommunicatorApi.BTBCApiObserverWrapper()));
             Console.SetOut(TextWriter.Synchronized(output));
 
             var shown = new ManualResetEventSlim();
