@@ -37,7 +37,7 @@ namespace OutlookPresenceGw.Tests
         }
 
         [Fact]
-        public void SessionCapabilitiesReachOutlookOnceTheUserIsSignedIn()
+        public void SigningInGivesOutlookTheSelfAndTheSessionCapabilities()
         {
             CommunicatorApi.BTBCApiObserverWrapper communicator = InProcess.Start();
             UCOfficeIntegration gateway = BTBCPresenceGwInterface.getBTBCPresenceGwInterfaceObj();
@@ -61,6 +61,33 @@ namespace OutlookPresenceGw.Tests
                 | LyncClientCapabilityTypes.ucLyncClientCapabilityRealTimeMediaVideo, Assert.Single(changes));
             Assert.Equal(ContactCapabilities.ucCapsPcToPcAudio | ContactCapabilities.ucCapsVideo,
                 client.ContactManager.GetSelfContact().GetContactInformation(ContactInformationType.ucPresenceCapabilities));
+
+            Self self = client.Self;
+            Assert.Same(client.ContactManager.GetSelfContact(), self.Contact);
+            Phone phone = self.CreatePhone(ContactEndpointType.ucContactEndpointTypeMobilePhone, "tel:+15550101", true);
+            Assert.Equal(new[] { phone }, self.Phones);
+            Assert.Equal("tel:+15550101", phone.Endpoint.Uri);
+            Assert.Equal("me@example.org", phone.Endpoint.DisplayName);
+            Assert.True(phone.Endpoint.CanStart(ModalityTypes.ucModalityAudioVideo));
+            Assert.True(phone.Published);
+            Assert.Null(self.GetPhone(ContactEndpointType.ucContactEndpointTypeMobilePhone));
+            Assert.True(self.IsInResiliencyMode);
+        }
+
+        [Fact]
+        public void ConversationsStartOnlyWhileTheCommunicatorIsConnected()
+        {
+            InProcess.Start();
+            IAutomation automation = (IAutomation)BTBCPresenceGwInterface.getBTBCPresenceGwInterfaceObj().GetInterface("15.0.0.0", OIInterface.oiInterfaceIAutomation);
+            Action callTheEndpoint = () => automation.StartConversation(AutomationModalities.uiaConversationModeAudio, new[] { "sip:bob@example.org" },
+                new[] { AutomationModalitySettings.uiaConversationContextRemoteEndpointUri }, new object[] { "+15550100" });
+
+            // Every BTBCApi shares one observer, and a new one drops it.
+            new CommunicatorApi.BTBCApi(new CommunicatorApi.BTBCApiObserverWrapper());
+            Assert.Equal("", InProcess.Printed(callTheEndpoint));
+
+            BTBCIMClient.getGetBTBCApi().Init();
+            Assert.Equal("communicator: VOIP +15550100", InProcess.Printed(callTheEndpoint).Trim());
         }
     }
 }
