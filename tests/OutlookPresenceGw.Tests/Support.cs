@@ -24,21 +24,12 @@ namespace OutlookPresenceGw.Tests
         public ExampleProcess()
         {
             // The feed's listener does not reuse the address: wait until the last one has let it go.
-            for (DateTime until = DateTime.Now.AddSeconds(90); ; Thread.Sleep(200))
+            UntilNoSocketError(90, () =>
             {
-                try
-                {
-                    System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, global::Sender.Sender.Port);
-                    free.Start();
-                    free.Stop();
-                    break;
-                }
-                catch (System.Net.Sockets.SocketException)
-                {
-                    if (DateTime.Now > until)
-                        throw;
-                }
-            }
+                System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, global::Sender.Sender.Port);
+                free.Start();
+                free.Stop();
+            });
             string home = Path.Combine(Path.GetTempPath(), "gw-home-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "OutlookExample.exe") + "\"")
@@ -51,18 +42,24 @@ namespace OutlookPresenceGw.Tests
             start.EnvironmentVariables["HOME"] = home;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             process = Process.Start(start);
-            process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) { lines.Add(e.Data); Monitor.PulseAll(lines); } };
-            process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) { lines.Add(e.Data); Monitor.PulseAll(lines); } };
+            DataReceivedEventHandler collect = (s, e) => { if (e.Data != null) lock (lines) { lines.Add(e.Data); Monitor.PulseAll(lines); } };
+            process.OutputDataReceived += collect;
+            process.ErrorDataReceived += collect;
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             WaitFor("commands:");
             // The feed's listener starts on its own thread: wait until it answers.
-            for (DateTime until = DateTime.Now.AddSeconds(20); ; Thread.Sleep(100))
+            UntilNoSocketError(20, () => new System.Net.Sockets.TcpClient("127.0.0.1", global::Sender.Sender.Port).Close());
+        }
+
+        static void UntilNoSocketError(int seconds, Action attempt)
+        {
+            for (DateTime until = DateTime.Now.AddSeconds(seconds); ; Thread.Sleep(100))
             {
                 try
                 {
-                    new System.Net.Sockets.TcpClient("127.0.0.1", global::Sender.Sender.Port).Close();
-                    break;
+                    attempt();
+                    return;
                 }
                 catch (System.Net.Sockets.SocketException)
                 {
