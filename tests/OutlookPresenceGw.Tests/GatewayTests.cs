@@ -88,7 +88,7 @@ namespace OutlookPresenceGw.Tests
         }
 
         [Fact]
-        public void APresenceChangeReachesOutlook()
+        public void PresenceAndSessionCapabilityChangesReachOutlook()
         {
             using (ExampleProcess example = new ExampleProcess())
             {
@@ -100,6 +100,12 @@ namespace OutlookPresenceGw.Tests
                 ExampleProcess.Send("TASK=contactPresence", "contactID=1", "PresenceState=1");
                 List<string> changed = example.WaitFor("  Availability: ucAvailabilityFree");
                 Assert.Equal("changed: bob@example.org", changed[changed.Count - 4]);
+
+                example.Until("show me@example.org", "can start IM");
+                ExampleProcess.Send("TASK=sessionCapabilities", "caps=6");
+                // Of 6, only the voice bit (4) has a counterpart among the contact's capabilities.
+                List<string> capabilities = example.WaitFor("  Capabilities: " + BroadsoftCollabLib.ContactCapabilities.ucCapsPcToPcAudio);
+                Assert.Equal("changed: me@example.org", capabilities[capabilities.Count - 11]);
             }
         }
 

@@ -137,6 +137,9 @@ namespace DUMMY_BTBC_CLIENT
                             case "contactRemoved":
                                 m_dummyObserver.contactRemoved(int.Parse(dictionary["contactID"]));
                                 break;
+                            case "sessionCapabilities":
+                                m_dummyObserver.sessionCapabilities(int.Parse(dictionary["caps"]));
+                                break;
                             case "signedOut":
                                 m_dummyObserver.signedOut();
                                 break;
