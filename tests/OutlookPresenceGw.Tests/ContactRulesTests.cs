@@ -40,12 +40,16 @@ namespace OutlookPresenceGw.Tests
         {
             BTBCContactManager manager = new BTBCContactManager();
             Assert.Null(manager.AddContactFromCommunicator(Attributes(3, "Email=nojid@example.org")));
+            BTBCContactAttributes nullJid = Attributes(4, "Email=nulljid@example.org");
+            nullJid._Jid = null;
+            Assert.Null(manager.AddContactFromCommunicator(nullJid));
             BTBCContact bob = manager.AddContactFromCommunicator(Attributes(1, "Jid=bob@example.org", "Email=bob@mail.example.org", "Presence=Away"));
             Assert.Same(bob, manager.GetContactByUri("sip:bob@example.org"));
             Assert.Same(bob, manager.GetContactByUri("bob@mail.example.org"));
             Assert.Null(manager.GetContactByUri("nojid@example.org"));
             Assert.Equal((int)ContactAvailability.ucAvailabilityAway, bob.GetContactInformation(ContactInformationType.ucPresenceAvailability));
             Assert.Equal(1, manager.Groups[0].Count);
+            Assert.Equal(0, manager.Lookup("bob@example.org", null, null).StatusCode);
 
             Assert.Same(bob, manager.AddContactFromCommunicator(Attributes(1, "Jid=robert@example.org", "Presence=Offline")));
             Assert.Null(manager.GetContactByUri("sip:bob@example.org"));
@@ -55,6 +59,18 @@ namespace OutlookPresenceGw.Tests
             manager.RemoveContactFromCommunicatorByJID("robert@example.org");
             Assert.Null(manager.GetContactByUri("sip:robert@example.org"));
             Assert.Equal(0, manager.Groups[0].Count);
+        }
+
+        [Fact]
+        public void RemovingAContactDropsItsAddressesButNotThoseTakenOver()
+        {
+            BTBCContactManager manager = new BTBCContactManager();
+            manager.AddContactFromCommunicator(Attributes(1, "Jid=carol@example.org", "Email=carol@mail.example.org"));
+            BTBCContact newCarol = manager.AddContactFromCommunicator(Attributes(2, "Jid=carol@example.org"));
+
+            manager.RemoveContactFromCommunicatorByContactID(1);
+            Assert.Same(newCarol, manager.GetContactByUri("sip:carol@example.org"));
+            Assert.Null(manager.GetContactByUri("carol@mail.example.org"));
         }
 
         [Fact]
@@ -71,6 +87,8 @@ namespace OutlookPresenceGw.Tests
             Assert.Equal(ContactAvailability.ucAvailabilityTemporarilyAway, BTBCHelper.convertStringTo_ContactAvailability("TempAway"));
             Assert.Equal(ContactAvailability.ucAvailabilityNone, BTBCHelper.convertStringTo_ContactAvailability("available"));
             Assert.Equal("Free", BTBCHelper.convertContactAvailability_toString(ContactAvailability.ucAvailabilityFree));
+            Assert.Equal(ContactAvailability.ucAvailabilityFree, BTBCHelper.convertStringTo_ContactAvailability(
+                BTBCHelper.convertContactAvailability_toString(ContactAvailability.ucAvailabilityFree)));
         }
 
         [Fact]

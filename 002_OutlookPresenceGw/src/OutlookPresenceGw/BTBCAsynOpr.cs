@@ -28,10 +28,9 @@ namespace OutlookPresenceGw
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 return m_asynState;
             }
-            // Logging calls ToString on the value, so assigning null throws before it is stored.
             set
             {
-                LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + "setting " + value.ToString(), LOG.BTBCOLLogLevel.BTBCOL_TRACE);
+                LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + "setting " + value, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 m_asynState = value;
             }
         }

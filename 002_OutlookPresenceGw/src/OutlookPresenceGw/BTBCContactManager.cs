@@ -21,14 +21,12 @@ namespace OutlookPresenceGw
         #region Member variable
         /// <summary>
         /// Primary store; the jid and email maps hold only ids, and a lookup through them indexes
-        /// this dictionary directly, so an id left in a map after its contact is removed here makes
-        /// that lookup throw.
+        /// this dictionary directly, so a contact's mappings are removed together with it.
         /// </summary>
         Dictionary<Int64,BTBCContact> m_ContactCollection = new Dictionary<Int64,BTBCContact>();
         Dictionary<String, Int64> m_jidToID = new Dictionary<string, Int64>();
         /// <summary>
-        /// Entries are added only for non-empty emails and are never removed by either remove
-        /// method, so an email can still point at a removed contact id.
+        /// Entries are added only for non-empty emails; a removed contact's email is removed too.
         /// </summary>
         Dictionary<string, Int64> m_EmailIdToContactID = new Dictionary<string, Int64>();
         IMClientGroupCollection m_groupCollections;
@@ -71,9 +69,9 @@ namespace OutlookPresenceGw
                 LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " Contact not found using Jid,  Tring to get contact from emailid " + strUri, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
                 // Falls back to the email map when no jid matches; returns null when neither
                 // matches.
-                if (m_EmailIdToContactID.ContainsKey(strUri)  )
+                if (m_EmailIdToContactID.ContainsKey(strTempUri)  )
                 {
-                    objContact = m_ContactCollection[m_EmailIdToContactID[strUri]];
+                    objContact = m_ContactCollection[m_EmailIdToContactID[strTempUri]];
                 }
                 else
                 {
@@ -141,7 +139,7 @@ namespace OutlookPresenceGw
                 //  Ignore processing of any contact which does not have jid information
                 //  this mainly is the self contact with which we dont want to poceed 
                 //  when its jid is null or empty
-                if (_contactAttr._Jid == String.Empty)
+                if (String.IsNullOrEmpty(_contactAttr._Jid))
                     return oBTBCContact;
 
                 oBTBCContact = createBTBCContact(_contactAttr);
@@ -152,7 +150,8 @@ namespace OutlookPresenceGw
                 m_contactSubCription.AddContact(oBTBCContact);
 
                 // A jid already mapped to another id is taken over by the new contact; the old
-                // contact stays in the collection but can no longer be found by jid.
+                // contact stays in the collection but can no longer be found by jid, and removing
+                // it later leaves the new contact's mapping in place.
                 if (m_jidToID.ContainsKey(_contactAttr._Jid))
                     m_jidToID.Remove(_contactAttr._Jid);
 
@@ -172,12 +171,18 @@ namespace OutlookPresenceGw
             }
             else
             {
-                // On a jid change the old jid mapping is dropped before the new one is set, so the
-                // old address stops resolving. The email map is not updated on this path.
+                // On a jid or email change the old mapping is dropped before the new one is set, so
+                // the old address stops resolving.
                 if (oBTBCContact._contactAttributes._Jid != _contactAttr._Jid)
                 {
                     m_jidToID.Remove(oBTBCContact._contactAttributes._Jid);
                     m_jidToID[_contactAttr._Jid] = _contactAttr._ContactID;
+                }
+                if (oBTBCContact._contactAttributes._Email != _contactAttr._Email)
+                {
+                    m_EmailIdToContactID.Remove(oBTBCContact._contactAttributes._Email);
+                    if (_contactAttr._Email != String.Empty)
+                        m_EmailIdToContactID[_contactAttr._Email] = _contactAttr._ContactID;
                 }
                 // The presence enum is derived from the status string before the attributes are
                 // applied, so the incoming string is the source of truth for presence.
@@ -195,8 +200,12 @@ namespace OutlookPresenceGw
                 m_contactSubCription.RemoveContact(m_ContactCollection[_contactID]);
 
                 String jid = m_ContactCollection[_contactID]._contactAttributes._Jid;
-                // Only the jid mapping is cleared; any email mapping for this id stays behind.
-                m_jidToID.Remove(jid);
+                String email = m_ContactCollection[_contactID]._contactAttributes._Email;
+                // A jid or email taken over by another contact keeps that contact's mapping.
+                if (m_jidToID.ContainsKey(jid) && m_jidToID[jid] == _contactID)
+                    m_jidToID.Remove(jid);
+                if (m_EmailIdToContactID.ContainsKey(email) && m_EmailIdToContactID[email] == _contactID)
+                    m_EmailIdToContactID.Remove(email);
                 m_ContactCollection.Remove(_contactID);
             }
         }
@@ -210,6 +219,9 @@ namespace OutlookPresenceGw
             {
                 long id = m_jidToID[_jid];
                 m_jidToID.Remove(_jid);
+                String email = m_ContactCollection[id]._contactAttributes._Email;
+                if (m_EmailIdToContactID.ContainsKey(email) && m_EmailIdToContactID[email] == id)
+                    m_EmailIdToContactID.Remove(email);
                 m_contactSubCription.RemoveContact(m_ContactCollection[id]);
                 m_ContactCollection.Remove(id);
             }
@@ -392,9 +404,7 @@ namespace OutlookPresenceGw
         {
             BTBCAsynOpr localAsyOpr = new BTBCAsynOpr();
             localAsyOpr.StatusCode = 0;
-            // _state.ToString() throws NullReferenceException when _state is null, before any
-            // lookup is made.
-            LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + "   _lookupString " + _lookupString+"   _state "+_state.ToString(), LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
+            LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + "   _lookupString " + _lookupString+"   _state "+_state, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
             if (_contactsAndGroupsCallback != null && _contactsAndGroupsCallback is _IContactsAndGroupsCallback)
             {
                 _IContactsAndGroupsCallback callBck = (_IContactsAndGroupsCallback)_contactsAndGroupsCallback;

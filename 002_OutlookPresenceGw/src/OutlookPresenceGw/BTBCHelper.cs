@@ -38,6 +38,7 @@ namespace OutlookPresenceGw
                     avail = BroadsoftCollabLib.ContactAvailability.ucAvailabilityNone;
                     break;
                 case "Available":
+                case "Free":
                     avail = BroadsoftCollabLib.ContactAvailability.ucAvailabilityFree;
                     break;
                 case "FreeIdle":
