@@ -20,11 +20,13 @@ namespace OutlookPresenceGw.Tests
     public class DialWindowTests
     {
         [Fact]
-        public void Typing_KeepsDigitsAndDialCharacters_RefusesLetters()
+        public void Typing_KeepsDigitsAndDialCharacters_RefusesLetters_BackspaceDeletes()
         {
             using (var w = new DialWindow())
             {
                 Assert.Equal("12+-(). /90", w.Type("12ab+-(). /xZ9q0", "12+-(). /90"));
+                w.Key("BackSpace");
+                Assert.True(w.WaitUntil(() => w.Form.txtPhoneNum.Text == "12+-(). /9"), "Backspace deleted nothing");
 
                 // Form1_Load put the window at the cursor, that is the cursor is 50,125 inside it.
                 Point cursor = w.On(() => Cursor.Position);

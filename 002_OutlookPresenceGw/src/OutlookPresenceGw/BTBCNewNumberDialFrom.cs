@@ -24,12 +24,12 @@ namespace OutlookPresenceGw
         /// <summary>
         /// Must run before InitializeComponent so button texts from the resources load in Outlook's
         /// UI language. LastUILanguage holds a culture identifier, and 1033 is used when the value
-        /// is missing under an existing key.
+        /// or the key is missing.
         /// </summary>
         public void setCurrentCultureInfo()
         {
             int cultureCode = 1033;
-            cultureCode = (int)Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Office\\16.0\\Outlook", "LastUILanguage", cultureCode);
+            cultureCode = (int)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Office\\16.0\\Outlook", "LastUILanguage", cultureCode) ?? cultureCode);
 
             CultureInfo culture = new CultureInfo(cultureCode);
             Thread.CurrentThread.CurrentUICulture = culture;
@@ -97,8 +97,6 @@ namespace OutlookPresenceGw
             // Set the post to the mouse click position
             this.Left = System.Windows.Forms.Cursor.Position.X - 50;
             this.Top = System.Windows.Forms.Cursor.Position.Y - 125;
-            // The dialog closes as soon as it loses focus.
-            Deactivate += new EventHandler(Form1_Deactivate);
         }
 
         #region Controls
@@ -151,8 +149,9 @@ namespace OutlookPresenceGw
             // TryParse on a single character accepts only the digits 0 to 9, and any other key not
             // listed is discarded.
             int val = 0;
-            // Accept numbers, '+', '-', ' ', '(' and ')' and '.' and '/'
+            // Accept numbers, '+', '-', ' ', '(' and ')' and '.' and '/', and Backspace
             if ((!int.TryParse(e.KeyChar.ToString(), out val))
+                && (e.KeyChar != '\b')
                 && (e.KeyChar != '+')
                 && (e.KeyChar != '-')
                 && (e.KeyChar != ' ')
