@@ -41,6 +41,19 @@ namespace OutlookPresenceGw.Tests
         }
 
         [Fact]
+        public void TheGenericClassFactoryHandsOutTheInterfaceAskedFor()
+        {
+            LOG.gCurrentDebugLevel = LOG.BTBCOLLogLevel.BTBCOL_NOLOG;
+            Guid unknown = new Guid("00000000-0000-0000-C000-000000000046");
+            Guid other = typeof(IClassFactory).GUID;
+            IntPtr created, refused;
+            IClassFactory factory = ClassFactory.Create<BTBCContactManager>("gateway");
+            Assert.Equal(0, factory.CreateInstance(IntPtr.Zero, ref unknown, out created));
+            Assert.IsType<BTBCContactManager>(Marshal.GetObjectForIUnknown(created));
+            Assert.Equal(Win32.E_NOINTERFACE, factory.CreateInstance(IntPtr.Zero, ref other, out refused));
+        }
+
+        [Fact]
         public void RegasmsHooksRegisterTheProgramAsALocalServerAndUnregisterIt()
         {
             string key = @"CLSID\{" + BTBCPresenceGwInterface.ClassId + "}";

@@ -20,11 +20,14 @@ namespace OutlookPresenceGw
         /// </summary>
         private static string extractDLLFromResource(string binaryName)
         {
-            Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("OutlookPresenceGw." + binaryName);
-            // One Read call is trusted to fill the whole buffer; the cast to int limits the
-            // resource to under 2 GB.
-            byte[] bytes = new byte[(int)stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            byte[] bytes;
+            using (Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("OutlookPresenceGw." + binaryName))
+            {
+                // One Read call is trusted to fill the whole buffer; the cast to int limits the
+                // resource to under 2 GB.
+                bytes = new byte[(int)stream.Length];
+                stream.Read(bytes, 0, bytes.Length);
+            }
             string dir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
             dir = dir + "\\" + binaryName;
             using (BinaryWriter sw = new BinaryWriter(File.Open(dir, FileMode.Create)))

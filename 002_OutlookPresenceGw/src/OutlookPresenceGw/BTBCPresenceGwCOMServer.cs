@@ -149,6 +149,8 @@ namespace OutlookPresenceGw
             catch (Exception e)
             {
                 System.Console.Write(e.ToString());
+                PostMessageLoop();
+                throw;
             }
             finally
             {

@@ -100,6 +100,9 @@ namespace OutlookPresenceGw
         [DllImport("kernel32.dll", SetLastError = true, CallingConvention = CallingConvention.Winapi)]
         private static extern IntPtr OpenProcess(ProcessAccessFlags processAccess, bool bInheritHandle, int processId);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         public bool m_bIsOutlookrunning = false;
 
         /// <summary>
@@ -125,6 +128,7 @@ namespace OutlookPresenceGw
                             LOG.LogMsg("Outlook is not running now", LOG.BTBCOLLogLevel.BTBCOL_INFO);
                             m_bIsOutlookrunning = false;
                         }
+                        CloseHandle(ptr);
                     }
                 }
             }

@@ -48,14 +48,16 @@ namespace OutlookPresenceGw
 
         #region IClassFactory Members
         /// <summary>
-        /// Every call makes a new T; riid and pUnkOuter are ignored, so aggregation is never
-        /// refused.
+        /// Every call makes a new T and hands out its riid interface; pUnkOuter is ignored, so
+        /// aggregation is never refused.
         /// </summary>
         public int CreateInstance([In] IntPtr pUnkOuter, [In] ref Guid riid, out IntPtr ppvObject)
         {
             object retObject = new T();
-            ppvObject = Marshal.GetComInterfaceForObject(retObject, typeof(IClassFactory));
-            return 0;
+            IntPtr pUnk = Marshal.GetIUnknownForObject(retObject);
+            int hr = Marshal.QueryInterface(pUnk, ref riid, out ppvObject);
+            Marshal.Release(pUnk);
+            return hr;
         }
         /// <summary>
         /// Lock requests are accepted but not counted, so they never keep the process alive.
