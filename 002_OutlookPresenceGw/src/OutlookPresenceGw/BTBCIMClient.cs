@@ -17,6 +17,7 @@ namespace OutlookPresenceGw
         /// </summary>
         private int m_sessionCapabilities = 0;
         private static BTBCIMClient m_btbcImClient = null;
+        private static readonly object m_btbcImClientLock = new object();
 
         private BroadsoftCollabLib.ClientType m_clientType = BroadsoftCollabLib.ClientType.ucClientTypeUC;
         /// <summary>
@@ -48,7 +49,7 @@ namespace OutlookPresenceGw
         #region Client cosntructors
         public static BTBCIMClient getIMCLient()
         {
-            lock (new Object())
+            lock (m_btbcImClientLock)
             {
                 if (m_btbcImClient == null)
                 {
@@ -134,10 +135,10 @@ namespace OutlookPresenceGw
         {
             get 
             {
-                // This requires the self contact, which is set only after the service has sent
-                // contact 0.
-                LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " for " + m_BTBCSelfContact.Uri, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
-                return m_BTBCSelfContact.Uri;
+                // The self contact is set only after the service has sent contact 0; until then
+                // there is no Uri.
+                LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " for " + m_BTBCSelfContact?.Uri, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
+                return m_BTBCSelfContact?.Uri;
             }
         }
 

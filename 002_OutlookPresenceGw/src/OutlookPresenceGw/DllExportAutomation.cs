@@ -97,8 +97,7 @@ namespace OutlookPresenceGw
                     break;
                 }
             }
-            // Reads _participantUris[0], so an empty or null array throws here.
-            LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " - participants : " + participants.ToString() + " _participantUris :" + _participantUris[0].ToString() + "  _conversationModes : " + _conversationModes, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
+            LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " - participants : " + participants.ToString() + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
             // With no endpoint context, all URIs are joined with commas, e.g. "a","b" gives "a,b".
             if (participants == String.Empty)
             {

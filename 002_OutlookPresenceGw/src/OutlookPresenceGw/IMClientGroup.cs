@@ -147,7 +147,8 @@ namespace OutlookPresenceGw
         public int IndexOf(Group _group)
         {
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-            return _group.Count;
+            // The single group is at position 0.
+            return 0;
         }
 
         public bool TryGetGroup(string _groupName, out Group _value)
