@@ -113,15 +113,12 @@ internal partial class Module1
 
 	internal unsafe static void MutexRelease(Mutex* mutex)
 	{
-		// The first 8 bytes of the Mutex hold the native handle; zero marks "no handle", so
-		// releasing twice is a no-op.
+		// The first 8 bytes of the Mutex hold the native handle; zero marks "no handle". The
+		// handle stays stored, so the mutex can be taken again and MutexDestroy closes it.
 		ulong handle = (ulong)(*(long*)mutex);
 		if (handle != 0UL)
 		{
-			// The stored handle is cleared after release, so a later MutexDestroy on the same
-			// Mutex neither releases nor closes it.
 			ReleaseMutex((void*)handle);
-			*(long*)mutex = 0L;
 		}
 	}
 

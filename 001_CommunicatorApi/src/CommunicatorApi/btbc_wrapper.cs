@@ -171,11 +171,12 @@ namespace CommunicatorApi
 
 			IntPtr vPtr;
 
-			// Converts the contacts to an ANSI copy in unmanaged memory. A null string gives a
-			// null pointer.
+			// Converts the contacts to an ANSI copy in unmanaged memory, freed once the call
+			// returns. A null string gives a null pointer.
 			vPtr = Marshal.StringToHGlobalAnsi(pContacts);
 			pTrunk = (sbyte*)vPtr.ToPointer();
 			Module1.czj(BTBCApi.m_pBTBCObserver, type, pTrunk);
+			Marshal.FreeHGlobal(vPtr);
 		}
 
 
