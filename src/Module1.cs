@@ -53,11 +53,11 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ApiObserverOnContactUpdated(CommunicatorApi.ApiObserver* observer, int contactId, std.Record24* props, int communicationCapabilities)
+	internal unsafe static void ApiObserverOnContactUpdated(CommunicatorApi.ApiObserver* observer, int contactId, std.PropertyMap* props, int communicationCapabilities)
 	{
 	}
 
-	internal unsafe static void ApiObserverOnGroupUpdated(CommunicatorApi.ApiObserver* observer, int groupId, CommunicatorApi.String* name, std.bz* groupMembers)
+	internal unsafe static void ApiObserverOnGroupUpdated(CommunicatorApi.ApiObserver* observer, int groupId, CommunicatorApi.String* name, std.GroupMemberList* groupMembers)
 	{
 	}
 
@@ -93,7 +93,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ApiObserverOnMessageReceived(CommunicatorApi.ApiObserver* observer, CommunicatorApi.CommunicationType type, CommunicatorApi.String* senderAddress, std.ca* receiverAddresses, CommunicatorApi.String* message)
+	internal unsafe static void ApiObserverOnMessageReceived(CommunicatorApi.ApiObserver* observer, CommunicatorApi.CommunicationType type, CommunicatorApi.String* senderAddress, std.AddressList* receiverAddresses, CommunicatorApi.String* message)
 	{
 	}
 
@@ -101,7 +101,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ApiObserverOnPropertiesChanged(CommunicatorApi.ApiObserver* observer, std.Record24* props)
+	internal unsafe static void ApiObserverOnPropertiesChanged(CommunicatorApi.ApiObserver* observer, std.PropertyMap* props)
 	{
 	}
 
@@ -181,12 +181,12 @@ internal partial class Module1
 	internal static bool UCOIsLogging()
 	{
 		// Any level above zero counts as logging; zero or negative levels mean off.
-		return (int)bsi > 0;
+		return (int)ucoLogLevel > 0;
 	}
 
 	internal static void SetUCOLogLevel(ucologlevel_tag ll)
 	{
-		bsi = ll;
+		ucoLogLevel = ll;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

@@ -40,7 +40,7 @@ namespace CommunicatorApi
 		public virtual void contactProperties(int contactId, Dictionary<string, string> props, int communicationCapabilities)
 		{
 		}
-		public virtual void contactPresence(int contactID, int prasenState)
+		public virtual void contactPresence(int contactID, int presenceState)
 		{
 		}
 		public virtual void contactRemoved(int contactId)
@@ -93,7 +93,7 @@ namespace CommunicatorApi
 			m_pBTBCObserver = Module1.BTBCObserverConnect(m_BtbcApiObserverHandler);
 		}
 
-		void ehx()
+		void ReleaseObserver()
 		{
 			if (m_pBTBCObserver != null)
 			{
@@ -107,7 +107,7 @@ namespace CommunicatorApi
 		{
 			if (BTBCApi.m_pBTBCObserver != null)
 			{
-				return Module1.cyx(BTBCApi.m_pBTBCObserver);
+				return Module1.BTBCObserverIsConnected(BTBCApi.m_pBTBCObserver);
 			}
 			return false;
 		}
@@ -115,17 +115,17 @@ namespace CommunicatorApi
 
 		public void RequestContacts()
 		{
-			Module1.cyz(BTBCApi.m_pBTBCObserver);
+			Module1.BTBCObserverRequestContacts(BTBCApi.m_pBTBCObserver);
 		}
 
 		public void RequestGroups()
 		{
-			Module1.cza(BTBCApi.m_pBTBCObserver);
+			Module1.BTBCObserverRequestGroups(BTBCApi.m_pBTBCObserver);
 		}
 
 		public void ShowClientWindow()
 		{
-			Module1.czb(BTBCApi.m_pBTBCObserver);
+			Module1.BTBCObserverShowClientWindow(BTBCApi.m_pBTBCObserver);
 		}
 
 		public void setPresence(PresenceState state, SByte* freeText)
@@ -167,25 +167,22 @@ namespace CommunicatorApi
 		void StartCommunication(CommunicationType type, string pContacts)
 		{
 
-			sbyte* pTrunk;
-
-			IntPtr vPtr;
+			IntPtr pAnsiContacts;
 
 			// Converts the contacts to an ANSI copy in unmanaged memory, freed once the call
 			// returns. A null string gives a null pointer.
-			vPtr = Marshal.StringToHGlobalAnsi(pContacts);
-			pTrunk = (sbyte*)vPtr.ToPointer();
-			Module1.czj(BTBCApi.m_pBTBCObserver, type, pTrunk);
-			Marshal.FreeHGlobal(vPtr);
+			pAnsiContacts = Marshal.StringToHGlobalAnsi(pContacts);
+			Module1.BTBCObserverStartCommunication(BTBCApi.m_pBTBCObserver, type, (sbyte*)pAnsiContacts.ToPointer());
+			Marshal.FreeHGlobal(pAnsiContacts);
 		}
 
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Only an explicit Dispose call runs ehx. A call with false does nothing.
-			if (A_0)
+			// Only an explicit Dispose call runs ReleaseObserver. A call with false does nothing.
+			if (disposing)
 			{
-				this.ehx();
+				this.ReleaseObserver();
 				return;
 			}
 		}

@@ -33,9 +33,9 @@ namespace CommunicatorApi
 
 namespace std
 {
-    public struct Record24 { }
-    public struct bz { }
-    public struct ca { }
+    public struct PropertyMap { }
+    public struct GroupMemberList { }
+    public struct AddressList { }
 }
 
 internal struct Mutex
@@ -58,11 +58,11 @@ internal enum ucologlevel_tag
 
 internal unsafe partial class Module1
 {
-    internal static ucologlevel_tag bsi;
+    internal static ucologlevel_tag ucoLogLevel;
 
     internal static void initLogging()
     {
-        bsi = ucologlevel_tag.ucologlevel_on;
+        ucoLogLevel = ucologlevel_tag.ucologlevel_on;
     }
 
     internal static CommunicatorApi.BTBCObserver* BTBCObserverConnect(CommunicatorApi.BTBCApiObserverWrapper handler)
@@ -81,27 +81,27 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cyx(CommunicatorApi.BTBCObserver* observer)
+    internal static bool BTBCObserverIsConnected(CommunicatorApi.BTBCObserver* observer)
     {
         return observer->connected != 0;
     }
 
-    internal static void cyz(CommunicatorApi.BTBCObserver* observer)
+    internal static void BTBCObserverRequestContacts(CommunicatorApi.BTBCObserver* observer)
     {
         Console.WriteLine("communicator: request contacts");
     }
 
-    internal static void cza(CommunicatorApi.BTBCObserver* observer)
+    internal static void BTBCObserverRequestGroups(CommunicatorApi.BTBCObserver* observer)
     {
         Console.WriteLine("communicator: request groups");
     }
 
-    internal static void czb(CommunicatorApi.BTBCObserver* observer)
+    internal static void BTBCObserverShowClientWindow(CommunicatorApi.BTBCObserver* observer)
     {
         Console.WriteLine("communicator: show client window");
     }
 
-    internal static void czj(CommunicatorApi.BTBCObserver* observer, CommunicatorApi.CommunicationType type, sbyte* contacts)
+    internal static void BTBCObserverStartCommunication(CommunicatorApi.BTBCObserver* observer, CommunicatorApi.CommunicationType type, sbyte* contacts)
     {
         Console.WriteLine("communicator: " + type + " " + new string(contacts));
     }
