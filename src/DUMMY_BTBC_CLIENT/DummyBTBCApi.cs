@@ -21,10 +21,10 @@ namespace DUMMY_BTBC_CLIENT
         /// Set when the listener starts, so a second StartBTBCClient call returns without binding
         /// the port again.
         /// </summary>
-        private static bool m_serverRuning = false;
-        public DummyBTBCApi(CommunicatorApi.BTBCApiObserverWrapper tmp)
+        private static bool m_serverRunning = false;
+        public DummyBTBCApi(CommunicatorApi.BTBCApiObserverWrapper observer)
         {
-            m_dummyObserver = tmp;
+            m_dummyObserver = observer;
         }
 
         /// <summary>
@@ -72,9 +72,9 @@ namespace DUMMY_BTBC_CLIENT
             using (MemoryStream ms = new System.IO.MemoryStream(binaryObj))
             {
                 ms.Position = 0;
-                IFormatter br = new BinaryFormatter();
-                br.Binder = new StringDictionaryBinder();
-                return br.Deserialize(ms);
+                IFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new StringDictionaryBinder();
+                return formatter.Deserialize(ms);
             }
         }
         /// <summary>
@@ -83,10 +83,10 @@ namespace DUMMY_BTBC_CLIENT
         /// </summary>
         public static void StartBTBCClient()
         {
-            if (m_serverRuning)
+            if (m_serverRunning)
                 return;
 
-            m_serverRuning = true;
+            m_serverRunning = true;
             TcpListener server = new TcpListener(IPAddress.Any, 7777);
             TcpClient client = null;
             server.Start();
@@ -104,30 +104,30 @@ namespace DUMMY_BTBC_CLIENT
                         // Each message is a 4-byte length in BitConverter byte order, followed by
                         // the serialized body.
                         int numBytesRead = stream.Read(bytes, 0, 4);
-                        int lengthOfIM = BitConverter.ToInt32(bytes, 0);
+                        int messageLength = BitConverter.ToInt32(bytes, 0);
                         // A short header, a negative length or a length above the 65536-byte
                         // buffer drops the client.
-                        if (numBytesRead != 4 || lengthOfIM < 0 || lengthOfIM > bytes.Length)
+                        if (numBytesRead != 4 || messageLength < 0 || messageLength > bytes.Length)
                             break;
-                        numBytesRead = stream.Read(bytes, 0, lengthOfIM);
+                        numBytesRead = stream.Read(bytes, 0, messageLength);
                         if (numBytesRead == 0)
                             break;
                         // Read may return fewer bytes than asked for, so keep reading until the
                         // whole body arrives or the peer closes.
-                        while (numBytesRead < lengthOfIM)
+                        while (numBytesRead < messageLength)
                         {
-                            int Val = stream.Read(bytes, numBytesRead, lengthOfIM - numBytesRead);
-                            if (Val == 0)
+                            int count = stream.Read(bytes, numBytesRead, messageLength - numBytesRead);
+                            if (count == 0)
                                 break;
-                            numBytesRead += Val;
+                            numBytesRead += count;
                         }
                         // The whole buffer is passed in, but the formatter reads only up to the
                         // end of the serialized object graph.
                         dictionary = (Dictionary<string, string>)DeserializeObj(bytes);
                         // A message without a TASK key throws KeyNotFoundException and is caught
                         // below. A TASK value no case matches is ignored.
-                        string MethodHandler = dictionary["TASK"];
-                        switch (MethodHandler)
+                        string task = dictionary["TASK"];
+                        switch (task)
                         {
                             case "contactPresence":
                                 int id = int.Parse(dictionary["contactID"]);
@@ -183,11 +183,11 @@ namespace DUMMY_BTBC_CLIENT
         {
 
         }
-        public void CommVoIPCall(string parti)
+        public void CommVoIPCall(string participants)
         {
 
         }
-        public void CommVideoCall(string parti)
+        public void CommVideoCall(string participants)
         {
 
         }

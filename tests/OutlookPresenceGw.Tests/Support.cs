@@ -151,7 +151,7 @@ namespace OutlookPresenceGw.Tests
         public static CommunicatorApi.BTBCApiObserverWrapper Start()
         {
             LOG.gCurrentDebugLevel = LOG.BTBCOLLogLevel.BTBCOL_NOLOG;
-            typeof(DUMMY_BTBC_CLIENT.DummyBTBCApi).GetField("m_serverRuning", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            typeof(DUMMY_BTBC_CLIENT.DummyBTBCApi).GetField("m_serverRunning", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             BTBCIMClient.getIMCLient();
             object api = Field(BTBCIMClient.getGetBTBCApi(), "m_BTBCApi");
             return (CommunicatorApi.BTBCApiObserverWrapper)Field(api, "m_BtbcApiObserverHandler");
