@@ -14,7 +14,7 @@ namespace OutlookPresenceGw
         public virtual void connectionStateChange(int connState)
         {
         }
-        public virtual void contactPresence(int contactID, int prasenState)
+        public virtual void contactPresence(int contactID, int presenceState)
         {
         }
         public virtual void contactProperties(int contactId, Dictionary<string, string> props, int communicationCapabilities)

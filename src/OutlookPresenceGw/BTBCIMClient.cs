@@ -41,13 +41,13 @@ namespace OutlookPresenceGw
         private bool m_signedIn = false;
         private static BtbcAPIConnector m_BTBCApi;
         
-        public static BtbcAPIConnector getGetBTBCApi()
+        public static BtbcAPIConnector getBTBCApi()
         {
             return m_BTBCApi;
         }
 
         #region Client cosntructors
-        public static BTBCIMClient getIMCLient()
+        public static BTBCIMClient getIMClient()
         {
             lock (m_btbcImClientLock)
             {
@@ -249,8 +249,7 @@ namespace OutlookPresenceGw
                 // state was already SignedIn, the returned operation keeps its default status.
                 if (tmpState != m_clientState)
                 {
-                    BTBCClientStateChanged tmpStateChange = new BTBCClientStateChanged(tmpState, m_clientState);
-                    this.StateChanged(this, tmpStateChange);
+                    this.StateChanged(this, new BTBCClientStateChanged(tmpState, m_clientState));
                     asyncOpr.StatusCode = 0;
                 }
             }
@@ -260,7 +259,7 @@ namespace OutlookPresenceGw
             return asyncOpr;
         }
 
-        public  BroadsoftCollabLib.AsynchronousOperation SignOut(object a, object b)
+        public  BroadsoftCollabLib.AsynchronousOperation SignOut(object _IMClientCallback, object _state)
         {
             BTBCAsynOpr asyncOpr = new BTBCAsynOpr();
             asyncOpr.AsyncState = this;
@@ -287,7 +286,7 @@ namespace OutlookPresenceGw
             return asyncOpr;
         }
 
-        public  BroadsoftCollabLib.ApplicationRegistration CreateApplicationRegistration(string a, string b)
+        public  BroadsoftCollabLib.ApplicationRegistration CreateApplicationRegistration(string _appGuid, string _appName)
         {
             LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
 
@@ -295,16 +294,16 @@ namespace OutlookPresenceGw
             return null;
         }
 
-        public  BroadsoftCollabLib.AsynchronousOperation Initialize(string a, string b, string c, string d, string e, 
-            BroadsoftCollabLib.SupportedFeatures ff, object ee, object aa)
+        public  BroadsoftCollabLib.AsynchronousOperation Initialize(string _appName, string _serverAddress, string _serverTransport, string _userAgent, string _sipUserDomain, 
+            BroadsoftCollabLib.SupportedFeatures _features, object _IMClientCallback, object _state)
         {
             LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-            // Initialisation happens through getIMCLient and the service callbacks, so this entry
+            // Initialisation happens through getIMClient and the service callbacks, so this entry
             // point always returns null.
             return null;
         }
 
-        public  BroadsoftCollabLib.AsynchronousOperation Shutdown(object a, object b)
+        public  BroadsoftCollabLib.AsynchronousOperation Shutdown(object _IMClientCallback, object _state)
         {
             // Unlike SignIn and SignOut, Shutdown raises StateChanged unconditionally, even when
             // the state was already ShuttingDown. It leaves m_signedIn unchanged, so a later
@@ -455,13 +454,13 @@ namespace OutlookPresenceGw
                 LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " connState " + connState, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
             }
 
-            public override void contactPresence(int contactID, int prasenState)
+            public override void contactPresence(int contactID, int presenceState)
             {
                 LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " contactID " + contactID + 
-                    "  prasenState " + prasenState, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
+                    "  presenceState " + presenceState, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
                 // Presence arrives in the service's own numbering and is converted to the
                 // Microsoft presence status before it is stored.
-                m_refCntMgr.modifyContactAttribute(contactID, BTBCContactAttributesType.PresenceState, BTBCHelper.BTBCStatusTo_MSFT_PresenceStatus(prasenState));
+                m_refCntMgr.modifyContactAttribute(contactID, BTBCContactAttributesType.PresenceState, BTBCHelper.BTBCStatusTo_MSFT_PresenceStatus(presenceState));
             }
 
             public override void contactProperties(int contactId, Dictionary<string, string> props, int communicationCapabilities)
@@ -489,7 +488,7 @@ namespace OutlookPresenceGw
                     if (contactId == 0)
                     {
                         // This reaches the client through the static instance, so it relies on
-                        // getIMCLient having assigned m_btbcImClient before the service starts
+                        // getIMClient having assigned m_btbcImClient before the service starts
                         // sending callbacks.
                         m_btbcImClient.initSelfContact(tmpContact);
                     }
@@ -522,9 +521,8 @@ namespace OutlookPresenceGw
                 {
                     // The service's bit value is converted to the Lync capability type for
                     // Outlook. The self contact keeps the raw value.
-                    BTBCCCapabilitiesInfo tmpCapInfo = new BTBCCCapabilitiesInfo(BTBCHelper.getLyncClientCapabilityTypesFromBTBCCaps(caps));
                     m_btbcImClient.m_BTBCSelfContact.setContactAttribute(BTBCContactAttributesType.CommunicationCapabilities, caps);
-                    m_btbcImClient.CapabilitiesChanged(m_btbcImClient, tmpCapInfo);
+                    m_btbcImClient.CapabilitiesChanged(m_btbcImClient, new BTBCCCapabilitiesInfo(BTBCHelper.getLyncClientCapabilityTypesFromBTBCCaps(caps)));
                 }
             }
 

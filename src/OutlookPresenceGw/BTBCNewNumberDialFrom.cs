@@ -109,7 +109,7 @@ namespace OutlookPresenceGw
             // passed untrimmed.
             if (txtPhoneNum.Text.Trim().Length > 0)
             {
-                BTBCIMClient.getGetBTBCApi().CommVoIPCall(txtPhoneNum.Text);
+                BTBCIMClient.getBTBCApi().CommVoIPCall(txtPhoneNum.Text);
             }
 
             this.Hide();
@@ -122,7 +122,7 @@ namespace OutlookPresenceGw
         {
             if (txtPhoneNum.Text.Trim().Length > 0)
             {
-                BTBCIMClient.getGetBTBCApi().CommXsiCall(txtPhoneNum.Text);
+                BTBCIMClient.getBTBCApi().CommXsiCall(txtPhoneNum.Text);
             }
 
             this.Hide();
@@ -135,7 +135,7 @@ namespace OutlookPresenceGw
         {
             if (txtPhoneNum.Text.Trim().Length > 0)
             {
-                BTBCIMClient.getGetBTBCApi().CommVideoCall(txtPhoneNum.Text);
+                BTBCIMClient.getBTBCApi().CommVideoCall(txtPhoneNum.Text);
             }
 
             this.Hide();

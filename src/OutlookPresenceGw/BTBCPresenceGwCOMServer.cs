@@ -138,7 +138,7 @@ namespace OutlookPresenceGw
                 _bRunning = true;
             }
             LOG.InitLogFile();
-            BTBCIMClient.getIMCLient();
+            BTBCIMClient.getIMClient();
 
             try
             {

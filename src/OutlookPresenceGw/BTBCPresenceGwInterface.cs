@@ -177,7 +177,7 @@ namespace OutlookPresenceGw
                 {
                     {
                         LOG.LogMsg(" GetInterface RETURNING m_IMClient " + _version, LOG.BTBCOLLogLevel.BTBCOL_INFO);
-                        return BTBCIMClient.getIMCLient();
+                        return BTBCIMClient.getIMClient();
                     }
                 }
                 case OIInterface.oiInterfaceIAutomation:

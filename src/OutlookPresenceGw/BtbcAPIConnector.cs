@@ -9,9 +9,9 @@ namespace OutlookPresenceGw
     public class BtbcAPIConnector
     {
         private BTBCApi m_BTBCApi;
-        public BtbcAPIConnector(BTBCApiObserverWrapper tmp)
+        public BtbcAPIConnector(BTBCApiObserverWrapper observer)
         {
-            m_BTBCApi = new BTBCApi(tmp);
+            m_BTBCApi = new BTBCApi(observer);
         }
         public void Init()
         {

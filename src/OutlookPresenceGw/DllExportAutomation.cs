@@ -76,7 +76,7 @@ namespace OutlookPresenceGw
         {
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
 
-            if (BTBCIMClient.getGetBTBCApi() == null || BTBCIMClient.getGetBTBCApi().communicatorRunningStatus() == false)            
+            if (BTBCIMClient.getBTBCApi() == null || BTBCIMClient.getBTBCApi().communicatorRunningStatus() == false)            
                 return null;           
             
             string participants = String.Empty;
@@ -106,13 +106,13 @@ namespace OutlookPresenceGw
             switch (_conversationModes)
             {
                 case AutomationModalities.uiaConversationModeInstantMessage :
-                    BTBCIMClient.getGetBTBCApi().CommIM(participants);                    
+                    BTBCIMClient.getBTBCApi().CommIM(participants);                    
                     break;
                 case AutomationModalities.uiaConversationModeAudio :
-                    BTBCIMClient.getGetBTBCApi().CommVoIPCall(participants);
+                    BTBCIMClient.getBTBCApi().CommVoIPCall(participants);
                     break;
                 case AutomationModalities.uiaConversationModeVideo:
-                    BTBCIMClient.getGetBTBCApi().CommVideoCall(participants);
+                    BTBCIMClient.getBTBCApi().CommVideoCall(participants);
                     break;
                 default:
                     return null;

@@ -31,7 +31,7 @@ namespace OutlookPresenceGw.Tests
             Assert.Equal("<authenticationinfo>", gateway.GetAuthenticationInfo("15.0.0.0"));
             Assert.Equal(3829, (int)gateway.GetSupportedFeatures("14.0.0.0"));
 
-            Assert.Same(BTBCIMClient.getIMCLient(), gateway.GetInterface("15.0.0.0", OIInterface.oiInterfaceILyncClient));
+            Assert.Same(BTBCIMClient.getIMClient(), gateway.GetInterface("15.0.0.0", OIInterface.oiInterfaceILyncClient));
             Assert.IsType<BTBCAutomation>(gateway.GetInterface("15.0.0.0", OIInterface.oiInterfaceIAutomation));
             Assert.Throws<NotImplementedException>(() => gateway.GetInterface("15.0.0.0", (OIInterface)0));
         }
@@ -86,7 +86,7 @@ namespace OutlookPresenceGw.Tests
             new CommunicatorApi.BTBCApi(new CommunicatorApi.BTBCApiObserverWrapper());
             Assert.Equal("", InProcess.Printed(callTheEndpoint));
 
-            BTBCIMClient.getGetBTBCApi().Init();
+            BTBCIMClient.getBTBCApi().Init();
             Assert.Equal("communicator: VOIP +15550100", InProcess.Printed(callTheEndpoint).Trim());
         }
     }

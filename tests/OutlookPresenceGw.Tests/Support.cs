@@ -152,8 +152,8 @@ namespace OutlookPresenceGw.Tests
         {
             LOG.gCurrentDebugLevel = LOG.BTBCOLLogLevel.BTBCOL_NOLOG;
             typeof(DUMMY_BTBC_CLIENT.DummyBTBCApi).GetField("m_serverRunning", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-            BTBCIMClient.getIMCLient();
-            object api = Field(BTBCIMClient.getGetBTBCApi(), "m_BTBCApi");
+            BTBCIMClient.getIMClient();
+            object api = Field(BTBCIMClient.getBTBCApi(), "m_BTBCApi");
             return (CommunicatorApi.BTBCApiObserverWrapper)Field(api, "m_BtbcApiObserverHandler");
         }
 
