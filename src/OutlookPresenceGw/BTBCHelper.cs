@@ -10,8 +10,8 @@ namespace OutlookPresenceGw
     public class BTBCHelper
     {
         /// <summary>
-        /// Bit flags combined into one int mask. The helpers below test the literal masks 1, 4 and
-        /// 8, which are CapIM, CapVoiceCall and CapVideoCall.
+        /// Bit flags combined into one int mask. The helpers below test CapIM, CapVoiceCall and
+        /// CapVideoCall.
         /// </summary>
         public enum CommunicationCapabilities
         {
@@ -208,10 +208,9 @@ namespace OutlookPresenceGw
         /// </summary>
         public static BTBCPresenceCapability[] getPresenceCaps(int _avail, int _caps)
         {
-            BTBCPresenceCapability[] array = { new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityAudio, _avail, checkBitNums(4, _caps), checkBitNums(4, _caps)),
-                                                new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityInstantMessaging, _avail, checkBitNums(1, _caps), checkBitNums(1, _caps)),
-                                                new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityVideo, _avail, checkBitNums(8, _caps), checkBitNums(8, _caps))};
-            return array;
+            return new BTBCPresenceCapability[] { new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityAudio, _avail, checkBitNums((int)CommunicationCapabilities.CapVoiceCall, _caps), checkBitNums((int)CommunicationCapabilities.CapVoiceCall, _caps)),
+                                                new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityInstantMessaging, _avail, checkBitNums((int)CommunicationCapabilities.CapIM, _caps), checkBitNums((int)CommunicationCapabilities.CapIM, _caps)),
+                                                new BTBCPresenceCapability(BroadsoftCollabLib.PresenceCapabilityType.ucPresenceCapabilityVideo, _avail, checkBitNums((int)CommunicationCapabilities.CapVideoCall, _caps), checkBitNums((int)CommunicationCapabilities.CapVideoCall, _caps))};
         }
 
         /// <summary>
@@ -219,9 +218,9 @@ namespace OutlookPresenceGw
         /// </summary>
         public static ContactCapabilities getMSFTPresenceCapsFromBTBCCaps(int _caps)
         {
-            return ((checkBitNums(1, _caps) ? ContactCapabilities.ucCapsInstantMessage : 0) |
-                    (checkBitNums(8, _caps) ? ContactCapabilities.ucCapsVideo : 0) |
-                    (checkBitNums(4, _caps) ? ContactCapabilities.ucCapsPcToPcAudio : 0));
+            return ((checkBitNums((int)CommunicationCapabilities.CapIM, _caps) ? ContactCapabilities.ucCapsInstantMessage : 0) |
+                    (checkBitNums((int)CommunicationCapabilities.CapVideoCall, _caps) ? ContactCapabilities.ucCapsVideo : 0) |
+                    (checkBitNums((int)CommunicationCapabilities.CapVoiceCall, _caps) ? ContactCapabilities.ucCapsPcToPcAudio : 0));
         }
 
         /// <summary>
@@ -230,9 +229,9 @@ namespace OutlookPresenceGw
         /// </summary>
         public static LyncClientCapabilityTypes getLyncClientCapabilityTypesFromBTBCCaps(int _caps)
         {
-            return ((checkBitNums(1, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityInstantMessaging : 0) |
-                    (checkBitNums(8, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityRealTimeMediaVideo : 0) |
-                    (checkBitNums(4, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityRealTimeMediaAudio : 0) |
+            return ((checkBitNums((int)CommunicationCapabilities.CapIM, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityInstantMessaging : 0) |
+                    (checkBitNums((int)CommunicationCapabilities.CapVideoCall, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityRealTimeMediaVideo : 0) |
+                    (checkBitNums((int)CommunicationCapabilities.CapVoiceCall, _caps) ? LyncClientCapabilityTypes.ucLyncClientCapabilityRealTimeMediaAudio : 0) |
                     LyncClientCapabilityTypes.ucLyncClientCapabilityInstantMessaging);
         }
 
@@ -267,9 +266,9 @@ namespace OutlookPresenceGw
                 RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\IM Providers\\");
                 key.SetValue("DefaultIMApp", "Communicator", RegistryValueKind.String);
                 key.Close();
-                RegistryKey key_1 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\IM Providers\\Communicator\\");
-                key_1.SetValue("UpAndRunning", value, RegistryValueKind.DWord);
-                key_1.Close();
+                RegistryKey communicatorKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\IM Providers\\Communicator\\");
+                communicatorKey.SetValue("UpAndRunning", value, RegistryValueKind.DWord);
+                communicatorKey.Close();
             }
             catch (Exception ex)
             {
