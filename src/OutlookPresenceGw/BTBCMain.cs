@@ -28,23 +28,23 @@ namespace OutlookPresenceGw
                 bytes = new byte[(int)stream.Length];
                 stream.Read(bytes, 0, bytes.Length);
             }
-            string dir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
-            dir = dir + "\\" + binaryName;
-            using (BinaryWriter sw = new BinaryWriter(File.Open(dir, FileMode.Create)))
+            string path = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            path = path + "\\" + binaryName;
+            using (BinaryWriter writer = new BinaryWriter(File.Open(path, FileMode.Create)))
             {
-                sw.Write(bytes);
+                writer.Write(bytes);
             }
-            return dir;
+            return path;
         }
 
         private static void registerDLL(bool bReg = true)
         {
             try
             {
-                string dir = extractDLLFromResource("BroadsoftCollabLib.dll");
+                string path = extractDLLFromResource("BroadsoftCollabLib.dll");
                 // /s keeps regsvr32 silent; /u switches to unregistering.
                 string strArguments = bReg ? " /s  " : "  /u  /s  ";
-                Process exeProcess = new Process() { StartInfo = { FileName = "regsvr32.exe", Arguments = strArguments + "\"" + dir + "\"", UseShellExecute = false, CreateNoWindow = true, RedirectStandardOutput = true } };
+                Process exeProcess = new Process() { StartInfo = { FileName = "regsvr32.exe", Arguments = strArguments + "\"" + path + "\"", UseShellExecute = false, CreateNoWindow = true, RedirectStandardOutput = true } };
                 exeProcess.Start();
                 // Waits so the library is registered or removed before the process exits.
                 exeProcess.WaitForExit();

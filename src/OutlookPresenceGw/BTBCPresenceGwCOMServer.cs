@@ -78,12 +78,12 @@ namespace OutlookPresenceGw
                 REGCLS.MULTIPLEUSE|REGCLS.SUSPENDED,
                 out _cookieSimpleObj);
                         
-            if (0 != nRet)
+            if (Win32.S_OK != nRet)
                 throw new System.ApplicationException("CoRegisterClassObject failed w/err 0x" + nRet.ToString("X"));
 
             nRet = Win32.CoResumeClassObjects();
 
-            if (0 != nRet)
+            if (Win32.S_OK != nRet)
             {
                 if (0 != _cookieSimpleObj)
                     Win32.CoRevokeClassObject(_cookieSimpleObj);

@@ -198,10 +198,10 @@ namespace OutlookPresenceGw
         {
 
                 // Fixed feature bit mask returned for every version.
-                OIFeature authInfo = (OIFeature)3829;
+                OIFeature features = (OIFeature)3829;
                 LOG.LogMsg(" GetSupportedFeatures Called with param " + _version + " return " +
-                    authInfo, LOG.BTBCOLLogLevel.BTBCOL_INFO);
-                return authInfo;
+                    features, LOG.BTBCOLLogLevel.BTBCOL_INFO);
+                return features;
             
 
         }

@@ -64,7 +64,7 @@ namespace OutlookPresenceGw
         /// </summary>
         public int LockServer(bool fLock)
         {
-            return 0;
+            return Win32.S_OK;
         }
         #endregion
     }
