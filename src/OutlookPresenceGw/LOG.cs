@@ -46,7 +46,7 @@ namespace OutlookPresenceGw
                                         };
 
         // This locks the log
-        private static Object tmpFileLock = new Object();
+        private static Object logLock = new Object();
 
 
         public static void LogMsg(string msg, BTBCOLLogLevel level = BTBCOLLogLevel.BTBCOL_TRACE)
@@ -56,11 +56,11 @@ namespace OutlookPresenceGw
             if (level <= gCurrentDebugLevel 
                 && level <= BTBCOLLogLevel.BTBCOL_TRACE)
             {
-                lock (tmpFileLock)
+                lock (logLock)
                 {
                     // "hh" is a 12-hour clock with no AM/PM marker. Dates appear only in file
                     // headers.
-                    msg = System.DateTime.Now.ToString("hh.mm.ss.fff: ").ToString() + gdebugInfo[(int)level] + msg + "\n";
+                    msg = System.DateTime.Now.ToString("hh.mm.ss.fff: ") + gdebugInfo[(int)level] + msg + "\n";
 
                     // Write the buffer to a log-cache, to reduce access to the disk.
                     glogCacheString += msg;
@@ -136,7 +136,6 @@ namespace OutlookPresenceGw
                     writer.Write("\n");
                 }
                 string logConfigParams = "************* Logging date:" + DateTime.Now.ToString("MM:dd:yyyy") + " *************\n\n";
-                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(logConfigParams);
                 writer.Write(logConfigParams);
             }
             return writer;
@@ -156,14 +155,13 @@ namespace OutlookPresenceGw
             try
             {
                 string rootPath = "HKEY_CURRENT_USER\\Software\\" + companyName + "\\" + productName + "\\OutlookPlugin";
-                string keyPath = rootPath;
                 // GetValue returns null only when the key is missing. A missing value under an
                 // existing key returns the -1 default, which also turns logging off.
-                if (Registry.GetValue(keyPath, "LoggingLevel", -1) != null)
+                if (Registry.GetValue(rootPath, "LoggingLevel", -1) != null)
                 {
                     // The cast throws if the value is not a DWORD, sending control to the
                     // temp-folder fallback.
-                    int val = (int) Registry.GetValue(keyPath, "LoggingLevel", -1);
+                    int val = (int) Registry.GetValue(rootPath, "LoggingLevel", -1);
                     if (val != -1)
                     {
                         gCurrentDebugLevel = (BTBCOLLogLevel)val;
@@ -175,7 +173,7 @@ namespace OutlookPresenceGw
 
                     // A missing DisableCache keeps the current setting, and any value other than 1
                     // enables the cache.
-                    int value = (int) Registry.GetValue(keyPath, "DisableCache", -1);
+                    int value = (int) Registry.GetValue(rootPath, "DisableCache", -1);
                     if (value != -1)
                     {
                         if (value == 1)
