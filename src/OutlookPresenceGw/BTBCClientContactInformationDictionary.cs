@@ -67,8 +67,8 @@ namespace OutlookPresenceGw
             get
             {
                 LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-                List<ContactInformationType> Keys = new List<ContactInformationType>(m_ContactInfoDetails.Keys);
-                return Keys.ToArray();
+                List<ContactInformationType> keys = new List<ContactInformationType>(m_ContactInfoDetails.Keys);
+                return keys.ToArray();
             }
         }
         public object[] Values
@@ -94,7 +94,7 @@ namespace OutlookPresenceGw
         {
             LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
             if (Keys.Length > _index)
-                return (ContactInformationType)Keys.GetValue(_index);
+                return Keys[_index];
             else
                 return ContactInformationType.ucContactInformationTypeMax;
         }
@@ -106,7 +106,7 @@ namespace OutlookPresenceGw
         {
             LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
             if (Values.Length > _index)
-                return Values.GetValue(_index);
+                return Values[_index];
             else
                 return ContactInformationType.ucContactInformationTypeMax;
         }

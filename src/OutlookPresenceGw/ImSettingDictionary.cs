@@ -57,12 +57,12 @@ namespace OutlookPresenceGw
     [ComVisible(true)]
     public class BTBCContactSettingDictionary : ContactSettingDictionary, IContactSettingDictionary
     {
-        Dictionary<ContactSetting, object> m_ContactInfoDetails = new Dictionary<ContactSetting, object>();
-        public BTBCContactSettingDictionary(BTBCContact _mycontact)
+        Dictionary<ContactSetting, object> m_ContactSettings = new Dictionary<ContactSetting, object>();
+        public BTBCContactSettingDictionary(BTBCContact _contact)
         {
-            m_ContactInfoDetails[ContactSetting.ucContactSource] = _mycontact;
-            m_ContactInfoDetails[ContactSetting.ucContactAccessLevel] = _mycontact;
-            m_ContactInfoDetails[ContactSetting.ucContactDefaultContactEndpoint] = _mycontact;
+            m_ContactSettings[ContactSetting.ucContactSource] = _contact;
+            m_ContactSettings[ContactSetting.ucContactAccessLevel] = _contact;
+            m_ContactSettings[ContactSetting.ucContactDefaultContactEndpoint] = _contact;
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
         }
         public int Count
@@ -71,7 +71,7 @@ namespace OutlookPresenceGw
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 // This is 3 after construction, and more only if the indexer adds settings.
-                return m_ContactInfoDetails.Count;
+                return m_ContactSettings.Count;
             }
         }
 
@@ -85,7 +85,7 @@ namespace OutlookPresenceGw
             get
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-                List<ContactSetting> list = new List<ContactSetting>(m_ContactInfoDetails.Keys);
+                List<ContactSetting> list = new List<ContactSetting>(m_ContactSettings.Keys);
                 return list.ToArray();
             }
         }
@@ -95,7 +95,7 @@ namespace OutlookPresenceGw
             get
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-                List<object> list = new List<object>(m_ContactInfoDetails.Values);
+                List<object> list = new List<object>(m_ContactSettings.Values);
                 return list.ToArray();
             }
         }
@@ -106,20 +106,20 @@ namespace OutlookPresenceGw
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 // A missing key throws KeyNotFoundException, and TryGetValue avoids that.
-                return m_ContactInfoDetails[_key];
+                return m_ContactSettings[_key];
             }
             set
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 // Adds the setting if it is absent and overwrites it otherwise.
-                m_ContactInfoDetails[_key] = value;
+                m_ContactSettings[_key] = value;
             }
         }
 
         public bool ContainsKey(ContactSetting _key)
         {
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-            return m_ContactInfoDetails.ContainsKey(_key);
+            return m_ContactSettings.ContainsKey(_key);
         }
 
         public ContactSetting GetKeyAt(int _index)
@@ -128,7 +128,7 @@ namespace OutlookPresenceGw
             // Builds a fresh key array on each access. An out-of-range index returns
             // ucContactDefaultContactEndpoint instead of throwing.
             if (_index >= 0 && _index < Keys.Length)
-                return (ContactSetting)Keys.GetValue(_index);
+                return Keys[_index];
 
             return ContactSetting.ucContactDefaultContactEndpoint;
         }
@@ -138,7 +138,7 @@ namespace OutlookPresenceGw
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
             // For the same map contents, this index pairs with the key GetKeyAt returns.
             if (_index >= 0 && _index < Values.Length)
-                return Values.GetValue(_index);
+                return Values[_index];
 
             return ContactSetting.ucContactDefaultContactEndpoint;
         }
@@ -152,10 +152,10 @@ namespace OutlookPresenceGw
 
             _value = null;
 
-            if (m_ContactInfoDetails.ContainsKey(_key) == false)
+            if (m_ContactSettings.ContainsKey(_key) == false)
                 return false;
 
-            _value = m_ContactInfoDetails[_key];
+            _value = m_ContactSettings[_key];
 
             return true;
         }
