@@ -82,7 +82,7 @@ namespace OutlookPresenceGw
             {
                 LOG.LogMsg(GetType().Name + "::" + MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
                 // Always reports resiliency mode, whatever the connection state.
-                return (true); ;
+                return (true);
             }
         }
         public BroadsoftCollabLib.AccessPermission[] Permissions

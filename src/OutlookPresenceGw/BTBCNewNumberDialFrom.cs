@@ -61,14 +61,14 @@ namespace OutlookPresenceGw
         public void updateResource()
         {
             // Create ToolTips for controls
-            System.Windows.Forms.ToolTip _ToolTips2 = new System.Windows.Forms.ToolTip();
-            _ToolTips2.SetToolTip(this.btnVideo, btnVideo.Text);
+            System.Windows.Forms.ToolTip videoToolTip = new System.Windows.Forms.ToolTip();
+            videoToolTip.SetToolTip(this.btnVideo, btnVideo.Text);
 
-            System.Windows.Forms.ToolTip _ToolTips3 = new System.Windows.Forms.ToolTip();
-            _ToolTips3.SetToolTip(this.btnCall, btnCall.Text);
+            System.Windows.Forms.ToolTip callToolTip = new System.Windows.Forms.ToolTip();
+            callToolTip.SetToolTip(this.btnCall, btnCall.Text);
 
-            System.Windows.Forms.ToolTip _ToolTips4 = new System.Windows.Forms.ToolTip();
-            _ToolTips4.SetToolTip(this.btnCallFromPhone, btnCallFromPhone.Text);
+            System.Windows.Forms.ToolTip callFromPhoneToolTip = new System.Windows.Forms.ToolTip();
+            callFromPhoneToolTip.SetToolTip(this.btnCallFromPhone, btnCallFromPhone.Text);
 
 
             btnCall.Text = makeShortIFRequired(btnCall.Text);

@@ -10,13 +10,13 @@ namespace OutlookPresenceGw
     [ComVisible(true)]
     public class BTBCphone : Phone, IPhone
     {
-        ContactEndpoint m_cnpt;
+        ContactEndpoint m_endpoint;
         bool m_published;
 
-        public BTBCphone(BTBCContactEndpoint _endPont, bool _toBePublished)
+        public BTBCphone(BTBCContactEndpoint _endpoint, bool _toBePublished)
         {
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-            m_cnpt = _endPont;
+            m_endpoint = _endpoint;
             m_published = _toBePublished;
         }
 
@@ -29,12 +29,12 @@ namespace OutlookPresenceGw
             get
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-                return m_cnpt;
+                return m_endpoint;
             }
             set
             {
                 LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
-                m_cnpt = value;
+                m_endpoint = value;
             }
         }
 

@@ -90,14 +90,14 @@ namespace OutlookPresenceGw
                     if (participants == String.Empty)
                     {
                         //open dialog box
-                        DialNewNumberShowThread obj=new DialNewNumberShowThread();
+                        new DialNewNumberShowThread();
                         return null;
                     }
 
                     break;
                 }
             }
-            LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " - participants : " + participants.ToString() + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
+            LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name + " - participants : " + participants + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes, LOG.BTBCOLLogLevel.BTBCOL_TRACE);
             // With no endpoint context, all URIs are joined with commas, e.g. "a","b" gives "a,b".
             if (participants == String.Empty)
             {

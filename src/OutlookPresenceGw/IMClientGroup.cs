@@ -14,13 +14,13 @@ namespace OutlookPresenceGw
     [ComVisible(true)]
     public class ImClientEnum : IEnumerator
     {
-        public IMClientGroup[] _people;
+        public IMClientGroup[] _groups;
 
         private int position = -1;
 
         public ImClientEnum(IMClientGroup[] list)
         {
-            _people = list;
+            _groups = list;
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace OutlookPresenceGw
         public bool MoveNext()
         {
             position++;
-            return (position < _people.Length);
+            return (position < _groups.Length);
         }
 
         public void Reset()
@@ -53,7 +53,7 @@ namespace OutlookPresenceGw
                 // IEnumerator callers expect before the first or after the last MoveNext.
                 try
                 {
-                    return _people[position]; 
+                    return _groups[position]; 
                 }
                 catch (IndexOutOfRangeException)
                 {
@@ -91,10 +91,10 @@ namespace OutlookPresenceGw
         public Dictionary<IMClientGroup, GroupType> _groups = new Dictionary<IMClientGroup, GroupType>();
         public IMClientGroup _group;
         public int _count;
-        public IMClientGroupCollection(BTBCContactManager _Cmanger)
+        public IMClientGroupCollection(BTBCContactManager _contactManager)
         {
             LOG.LogMsg(GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
-            _group = new IMClientGroup(_Cmanger);
+            _group = new IMClientGroup(_contactManager);
             _groups.Add(_group, GroupType.ucCustomGroup);
         }
         public int Count
