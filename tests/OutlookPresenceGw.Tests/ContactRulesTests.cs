@@ -5,7 +5,7 @@ using Xunit;
 namespace OutlookPresenceGw.Tests
 {
     /// <summary>
-    /// The rules the contact jobs rest on: addresses, presence, capabilities and the dictionaries.
+    /// The rules the contacts rest on: addresses, presence, capabilities and the dictionaries.
     /// </summary>
     public class ContactRulesTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace OutlookPresenceGw.Tests
 {
     /// <summary>
-    /// Issue 7, job 12: the dial window. It is shown directly (not through DialNewNumberShowThread,
+    /// The dial window. It is shown directly (not through DialNewNumberShowThread,
     /// whose WPF pump does not run under Mono) on its own STA thread, and typed into with real X key
     /// events from xdotool, so it needs an X display: run under `xvfb-run -a`.
     /// </summary>
