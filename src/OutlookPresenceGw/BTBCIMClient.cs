@@ -444,10 +444,10 @@ namespace OutlookPresenceGw
         /* Internal class to avoid the clash of method names of C# event model and called by */
         internal class BTBCEventsWrapper : CommunicatorApi.BTBCApiObserverWrapper
         {
-            private BTBCContactManager m_refCntMgr;
-            public BTBCEventsWrapper(BTBCContactManager cntMgr)
+            private BTBCContactManager m_contactManager;
+            public BTBCEventsWrapper(BTBCContactManager contactManager)
             {
-                m_refCntMgr = cntMgr;
+                m_contactManager = contactManager;
             }
             public override void connectionStateChange(int connState)
             {
@@ -460,7 +460,7 @@ namespace OutlookPresenceGw
                     "  presenceState " + presenceState, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
                 // Presence arrives in the service's own numbering and is converted to the
                 // Microsoft presence status before it is stored.
-                m_refCntMgr.modifyContactAttribute(contactID, BTBCContactAttributesType.PresenceState, BTBCHelper.BTBCStatusTo_MSFT_PresenceStatus(presenceState));
+                m_contactManager.modifyContactAttribute(contactID, BTBCContactAttributesType.PresenceState, BTBCHelper.BTBCStatusTo_MSFT_PresenceStatus(presenceState));
             }
 
             public override void contactProperties(int contactId, Dictionary<string, string> props, int communicationCapabilities)
@@ -481,7 +481,7 @@ namespace OutlookPresenceGw
                     BTBCContactAttributes tmpContAttr = BTBCHelper.getContactPropertiesFromDictionary(props);
                     tmpContAttr._ContactID = contactId;
                     tmpContAttr._CommunicationCapabilities = communicationCapabilities;
-                    BTBCContact tmpContact = m_refCntMgr.AddContactFromCommunicator(tmpContAttr);
+                    BTBCContact tmpContact = m_contactManager.AddContactFromCommunicator(tmpContAttr);
                     // The service reports the signed-in user as contact ID 0. Only that contact
                     // becomes the self contact, and this is what drives sign-in. Any other ID is
                     // just added to the contact manager.
@@ -502,7 +502,7 @@ namespace OutlookPresenceGw
             public override void contactRemoved(int contactId)
             {
                 LOG.LogMsg(this.GetType().Name + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name, LOG.BTBCOLLogLevel.BTBCOL_DEBUG);
-                m_refCntMgr.RemoveContactFromCommunicatorByContactID(contactId);
+                m_contactManager.RemoveContactFromCommunicatorByContactID(contactId);
             }
 
             public override void disconnectReason(int disConnReason)
